@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// A Block with no added behaviour.
+/// </summary>
+public class Panel : Block 
+{
+    public Panel() 
+    {
+    }
+}
