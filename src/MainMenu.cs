@@ -98,7 +98,7 @@ public class MainMenu : MonoBehaviour {
                 GameObject obj = GameObject.Find("callstate");
                 InternetReachabilityVerifier script = obj.GetComponent<InternetReachabilityVerifier>();
                 // Offline players get the life popup; online players go straight to an ad.
-                if(script.status == InternetReachabilityVerifier.Status.NotReachable) 
+                if(script.status == InternetReachabilityVerifier.Status.Offline) 
                     OnGetLife();
                 else
                     Singleton.GetUnityAdsManager().OnClickUnityAds();

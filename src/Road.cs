@@ -701,4 +701,45 @@ public class Road : Block {
 		return ret;
 	}
 
+
+	/// <summary>
+	/// For a turn from linkIn to linkOut: the heading angle on entry and on exit (the exit one
+	/// taken the short way round), and the offset that puts the turn's pivot where the entry and
+	/// exit normals meet. Parallel headings turn about the tile centre.
+	/// </summary>
+	protected void GetCurveInterpolateInfo(LinkType linkIn, LinkType linkOut, out float startAngle, out float endAngle, out Vector3 offset)
+	{
+		startAngle = GetHeadingAngle(linkIn);
+		endAngle = GetHeadingAngle(Actor.GetInverseDir(linkOut));
+		while (endAngle - startAngle > 180f) endAngle -= 360f;
+		while (endAngle - startAngle < -180f) endAngle += 360f;
+
+		offset = Vector3.zero;
+		Vector3 st = linkPos[(int)linkIn] - board.GetCenterPos(x, y) + GetDCurveOffset(linkIn);
+		Vector3 et = linkPos[(int)linkOut] - board.GetCenterPos(x, y) + GetDCurveOffset(linkOut);
+		Vector3 nIn = Quaternion.Euler(0, 0, startAngle + 90f) * new Vector3(1f, 0f, 0f);
+		Vector3 nOut = Quaternion.Euler(0, 0, endAngle + 90f) * new Vector3(1f, 0f, 0f);
+		float cross = nIn.x * nOut.y - nIn.y * nOut.x;
+		if (Mathf.Abs(cross) < 0.001f)
+			return;
+		Vector3 d = et - st;
+		float s = (d.x * nOut.y - d.y * nOut.x) / cross;
+		offset = -(st + nIn * s);
+	}
+
+	// The heading of an actor that enters through this side, as the straight pieces turn it.
+	static float GetHeadingAngle(LinkType linkIn)
+	{
+		switch (linkIn)
+		{
+		case LinkType.RIGHT: return 180f;
+		case LinkType.TOP: return -90f;
+		case LinkType.BOTTOM: return 90f;
+		case LinkType.LEFTTOP: return -45f;
+		case LinkType.RIGHTTOP: return -135f;
+		case LinkType.LEFTBOTTOM: return 45f;
+		case LinkType.RIGHTBOTTOM: return 135f;
+		}
+		return 0f;
+	}
 }

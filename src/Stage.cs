@@ -17,6 +17,15 @@ public class Stage : ISingletonDestroy<Stage>
 		RESET
 	}
 
+	// Drawing depths, lowest first.
+	public enum RenderPriority
+	{
+		BOARD = 0,
+		CART,
+		LINE_OVERPASS,
+		ACTOR
+	}
+
 	State			state;
 	Board			activeBoard;
 	List<Board>		lstBoard = new List<Board>();

@@ -150,7 +150,7 @@ public class StageMenuItem : MonoBehaviour
             InternetReachabilityVerifier callstateScript = callState.GetComponent<InternetReachabilityVerifier>();
 
             // With no connection an ad cannot be shown, so the get-life popup opens instead.
-            if(callstateScript.status == NetworkReachability.NotReachable)
+            if(callstateScript.status == InternetReachabilityVerifier.Status.Offline)
             {
                 GameObject go = (GameObject)Resources.Load("Prefabs/GetLifeCountMain");
                 GameObject goInstance = GameObject.Instantiate(go) as GameObject;

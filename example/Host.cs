@@ -1,0 +1,95 @@
+// The host's part: registers what the engine would load (scenes and prefabs), steps frames at a
+// fixed step, and plays the player's input.
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Host
+{
+	public const float FrameTime = 1f / 30f;
+
+	/// <summary>
+	/// Registers the scenes and prefabs, then opens Main.
+	/// </summary>
+	public static void Start()
+	{
+		Runtime.Reset();
+		Scenes.Register();
+		SceneManager.LoadScene("Main");
+		Wait(0.2f);
+	}
+
+	public static void Wait(float seconds)
+	{
+		int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
+		for (int i = 0; i < frames && !Application.quitRequested; i++)
+			Runtime.Step(FrameTime);
+	}
+
+	/// <summary>
+	/// Runs one typed command and the frames after it; false for an unknown command.
+	/// </summary>
+	public static bool Command(string line)
+	{
+		string[] words = line.Split(new[] { ' ' }, 2);
+		string arg = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0])
+		{
+			case "click":
+				Click(arg);
+				break;
+			case "tap":
+				Tap();
+				break;
+			case "back":
+				Input.PressKey(KeyCode.Escape);
+				break;
+			case "wait":
+				Wait(float.Parse(arg, CultureInfo.InvariantCulture));
+				return true;
+			case "online":
+				InternetReachabilityVerifier.SetOnline(true);
+				break;
+			case "offline":
+				InternetReachabilityVerifier.SetOnline(false);
+				break;
+			case "quit":
+				Application.Quit();
+				return true;
+			default:
+				return false;
+		}
+		Wait(0.1f);
+		return true;
+	}
+
+	/// <summary>
+	/// Sends OnClick to the active object of that name, as NGUI's camera does for a touch.
+	/// </summary>
+	public static void Click(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null)
+		{
+			Console.WriteLine("nothing to click named " + name);
+			return;
+		}
+		go.SendMessage("OnClick");
+	}
+
+	/// <summary>
+	/// Presses the stage's touch area.
+	/// </summary>
+	public static void Tap()
+	{
+		Click("TouchArea");
+	}
+
+	public static string Status()
+	{
+		PopupManager pm = Singleton.GetPopupManager();
+		string popup = pm != null && pm.popup != null ? pm.popup.name : "none";
+		return "[" + SceneManager.GetActiveScene().name + "] popup: " + popup + ", lives: " + SaveGame.GetLifeCount();
+	}
+}

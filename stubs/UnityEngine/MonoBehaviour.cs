@@ -1,0 +1,21 @@
+// Stand-in for UnityEngine.MonoBehaviour: a script, with coroutines and delayed calls.
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		/// <summary>
+		/// Runs the routine up to its first yield now, then on later frames.
+		/// </summary>
+		public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
+
+		public void StopAllCoroutines() { Runtime.StopCoroutines(this); }
+
+		public void Invoke(string methodName, float time) { Runtime.Invoke(this, methodName, time, -1f); }
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Runtime.Invoke(this, methodName, time, repeatRate); }
+
+		public void CancelInvoke() { Runtime.CancelInvoke(this); }
+	}
+}
