@@ -90,6 +90,9 @@ public static class Host
 	{
 		PopupManager pm = Singleton.GetPopupManager();
 		string popup = pm != null && pm.popup != null ? pm.popup.name : "none";
-		return "[" + SceneManager.GetActiveScene().name + "] popup: " + popup + ", lives: " + SaveGame.GetLifeCount();
+		bool music = false;
+		foreach (ANAMusic.Clip clip in ANAMusic.clips.Values)
+			music |= clip.playing;
+		return "[" + SceneManager.GetActiveScene().name + "] popup: " + popup + ", lives: " + SaveGame.GetLifeCount() + ", music: " + (music ? "on" : "off");
 	}
 }

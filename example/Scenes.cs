@@ -5,5 +5,7 @@ public static class Scenes
 {
 	public static void Register()
 	{
+		MainScene.RegisterPrefabs();
+		SceneManager.RegisterScene("Main", MainScene.Make);
 	}
 }

@@ -5,7 +5,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from an empty save and an empty engine.
+/// Each test starts from an empty save, an empty engine and a player who never signed in.
 /// </summary>
 public abstract class GameTest
 {
@@ -14,5 +14,23 @@ public abstract class GameTest
 		Runtime.Reset();
 		string file = Path.Combine(Path.GetTempPath(), "playerprefs-" + System.Guid.NewGuid().ToString("N") + ".txt");
 		PlayerPrefs.UseFile(file);
+		Singleton.checkAchievement.achievementChecked = false;
+		SocialAPI.bLogin = false;
+		AudioCenter.plays.Clear();
+	}
+
+	protected static ANAMusic.Clip Music()
+	{
+		foreach (ANAMusic.Clip clip in ANAMusic.clips.Values)
+		{
+			if (clip.path.Contains("BGM")) return clip;
+		}
+		return null;
+	}
+
+	protected static int Plays(string sound)
+	{
+		int count;
+		return AudioCenter.plays.TryGetValue(sound, out count) ? count : 0;
 	}
 }

@@ -65,7 +65,7 @@ namespace UnityEngine
 		{
 			a %= 360f;
 			if (a < 0f) a += 360f;
-			if (a >= 359.9995f) a = 0f;
+			if (a >= 359.9995f || a == 0f) a = 0f;
 			return a;
 		}
 

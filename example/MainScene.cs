@@ -1,0 +1,188 @@
+// The host's part: the "Main" scene and the menu's prefabs, as the engine would load them.
+using UnityEngine;
+
+public static class MainScene
+{
+	public static void RegisterPrefabs()
+	{
+		Resources.Register("Prefabs/3rdParty", ThirdParty);
+		for (int i = 0; i < 4; i++)
+		{
+			int index = i;
+			Resources.Register("Prefabs/MainMenu/Stage" + i, () => StageItem(index));
+		}
+		Resources.Register("Prefabs/MainMenu/CurrentStageDeco", () => Deco("CurrentStageDeco"));
+		Resources.Register("Prefabs/MainMenu/CurrentStageDecoAni", () => Deco("CurrentStageDecoAni"));
+		Resources.Register("Prefabs/MainMenu/EndLine", () => Build.Sprite("EndLine", null, "stage_end01").gameObject);
+		Resources.Register("Prefabs/MainMenu/EndLine_Clear", () => Build.Sprite("EndLine_Clear", null, "stage_end02").gameObject);
+	}
+
+	static GameObject ThirdParty()
+	{
+		GameObject go = new GameObject("3rdParty");
+		go.AddComponent<PopupManager>();
+		go.AddComponent<UnityAdsManager>();
+		go.AddComponent<IABManager>();
+		Build.Add<InternetReachabilityVerifier>("callstate", go.transform);
+		return go;
+	}
+
+	static GameObject StageItem(int index)
+	{
+		GameObject root = new GameObject("Stage" + index);
+		root.layer = Build.UILayer;
+		StageMenuItem item = root.AddComponent<StageMenuItem>();
+		item.stageNum = Build.Label("stageNum", root.transform);
+		UIButton button = Build.Button("background", root.transform, item.OnClick);
+		button.tweenTarget = item.stageNum.gameObject;
+		button.gameObject.AddComponent<UIDragCamera>();
+		item.background = button.GetComponent<UISprite>();
+		item.clearType = Build.Sprite("clearType", root.transform);
+		item.stageLine = Build.Sprite("stageLine", root.transform);
+		if (index == 0)
+			item.stageLine0 = Build.Sprite("stageLine0", root.transform);
+		item.stageLinePerfect = Build.Sprite("stageLinePerfect", root.transform);
+		item.perfectBackground = Build.Sprite("perfectBackground", root.transform, "stage_ring02");
+		item.perfectBackground.gameObject.SetActive(false);
+		return root;
+	}
+
+	static GameObject Deco(string name)
+	{
+		UISprite s = Build.Sprite(name, null, "stage_deco01");
+		CurrentStageDeco deco = s.gameObject.AddComponent<CurrentStageDeco>();
+		deco.rotationSpeed = 90f;
+		return s.gameObject;
+	}
+
+	public static void Make()
+	{
+		Camera main = Build.Camera("Main Camera", null, 0);
+		main.tag = "MainCamera";
+
+		Transform ui = Build.Object("UI Root", null).transform;
+		ui.gameObject.layer = Build.UILayer;
+		Build.Camera("UI Camera", ui, Build.UILayer);
+
+		GameObject menuObject = Build.Object("MainMenu", ui);
+		MainMenu menu = menuObject.AddComponent<MainMenu>();
+		GameObject items = Build.Object("MenuItems", menuObject.transform);
+		Build.Tween(items);
+		menu.mainMenuItems = items;
+		Build.Button("Play", items.transform, menu.OnClickPlay);
+		Build.Button("Stage", items.transform, menu.OnClickStage);
+		Build.Button("Option", items.transform, menu.OnClickOption);
+		menu.life = Build.Button("Life", items.transform, menu.OnGetLife).GetComponent<UISprite>();
+
+		Build.Sprite("LoadAchievement", ui, "loading").gameObject.AddComponent<LoadAchievement>();
+
+		// The option window and the popups it opens.
+		GameObject optionObject = Build.Object("OptionWindow", ui);
+		Option option = optionObject.AddComponent<Option>();
+		Build.Tween(optionObject);
+		Popup optionPopup = Build.Popup(optionObject);
+		menu.optionWindow = optionObject;
+		option.mainMenuItems = items;
+		option.background_aos = Build.Object("Background_aos", optionObject.transform);
+		option.background_ios = Build.Object("Background_ios", optionObject.transform);
+		Transform aos = option.background_aos.transform;
+		Transform ios = option.background_ios.transform;
+		option.bgmCheck = Build.Button("BGM", aos, option.OnClickBGM);
+		option.soundCheck = Build.Button("Sound", aos, option.OnClickSound);
+		option.removeADs = Build.Button("OptionLife", aos, option.OnClickGetLife);
+		option.gameCenter = Build.Button("GooglePlay", aos, option.OnClickGameCenter);
+		Build.Button("How", aos, option.OnClickHow);
+		Build.Button("OptionClose", aos, option.OnClickClose);
+		option.bgmCheck_ios = Build.Button("BGM_ios", ios, option.OnClickBGM);
+		option.soundCheck_ios = Build.Button("Sound_ios", ios, option.OnClickSound);
+		option.removeADs_ios = Build.Button("OptionLife_ios", ios, option.OnClickGetLife);
+
+		GameObject howObject = Build.Object("HowWindow", ui);
+		How how = howObject.AddComponent<How>();
+		Build.Tween(howObject);
+		Build.Popup(howObject, optionPopup);
+		how.option = optionObject;
+		how.how1 = Build.Sprite("HowPage1", howObject.transform, "how01").gameObject;
+		how.how2 = Build.Sprite("HowPage2", howObject.transform, "how02").gameObject;
+		Build.Button("How1", howObject.transform, how.OnHow1);
+		Build.Button("How2", howObject.transform, how.OnHow2);
+		Build.Button("HowClose", howObject.transform, how.OnClickClose);
+		option.howWindow = howObject;
+
+		GameObject lifeWindow = Build.Object("GetLifeWindow", ui);
+		GetLifeTween lifeTween = lifeWindow.AddComponent<GetLifeTween>();
+		Build.Tween(lifeWindow);
+		Build.Popup(lifeWindow, optionPopup);
+		lifeTween.option = optionObject;
+		GetLifeParts(lifeTween, "OptionLife");
+		Build.Button("OptionLifeClose", lifeWindow.transform, lifeTween.OnClickClose);
+		option.getLifeWindow = lifeWindow;
+
+		GameObject googleObject = Build.Object("GooglePlayWindow", ui);
+		GoogleplayPopup google = googleObject.AddComponent<GoogleplayPopup>();
+		Build.Tween(googleObject);
+		Build.Popup(googleObject, optionPopup);
+		google.option = optionObject;
+		Build.Button("Achievement", googleObject.transform, google.OnAchievement);
+		Build.Button("Leaderboard", googleObject.transform, google.OnLeaderboard);
+		Build.Button("GooglePlayClose", googleObject.transform, google.OnClickClose);
+		option.googlePlayWindow = googleObject;
+
+		GameObject getLifeObject = Build.Object("GetLife", ui);
+		GetLife getLife = getLifeObject.AddComponent<GetLife>();
+		Build.Popup(getLifeObject);
+		GetLifeParts(getLife, "Life");
+		Build.Button("LifeClose", getLifeObject.transform, getLife.Disable);
+		menu.getLife = getLifeObject;
+
+		GameObject quitObject = Build.Object("QuitPopup", ui);
+		QuitPopup quit = quitObject.AddComponent<QuitPopup>();
+		Build.Popup(quitObject);
+		Build.Button("Yes", quitObject.transform, quit.OnYes);
+		Build.Button("No", quitObject.transform, quit.OnNo);
+		menu.quitPopup = quitObject;
+
+		// The stage list.
+		GameObject stageBar = Build.Object("StageBar", ui);
+		GameObject listRoot = Build.Object("StageListRoot", ui);
+		Build.Popup(listRoot);
+		Camera tableCamera = Build.Camera("TableCamera", listRoot.transform, Build.UILayer);
+		UIDraggableCamera dragCamera = tableCamera.gameObject.AddComponent<UIDraggableCamera>();
+		UIScrollView scrollView = Build.Add<UIScrollView>("ScrollView", listRoot.transform);
+		GameObject listObject = Build.Object("StageList", scrollView.transform);
+		listObject.AddComponent<UITable>();
+		StageList list = listObject.AddComponent<StageList>();
+		list.dragCamera = dragCamera;
+		list.camTransform = tableCamera.transform;
+		list.stageListRoot = listRoot;
+		list.mainMenu = menuObject;
+		list.stageBar = stageBar;
+		Build.Button("Home", stageBar.transform, list.OnHome);
+		menu.stageBar = stageBar;
+		menu.stageListRoot = listRoot;
+		menu.stageList = list;
+		menu.tableCamera = tableCamera;
+		menu.scrollView = scrollView;
+
+		foreach (GameObject hidden in new[] { optionObject, howObject, lifeWindow, googleObject, getLifeObject, quitObject, stageBar, listRoot })
+			hidden.SetActive(false);
+	}
+
+	/// <summary>
+	/// The life count, the ad button and the remove-ads button of a get-life window.
+	/// </summary>
+	public static void GetLifeParts(GetLife getLife, string prefix)
+	{
+		Transform t = getLife.transform;
+		getLife.background = Build.Sprite(prefix + "Background", t, "life_bg");
+		getLife.lifeCount = Build.Object(prefix + "Count", t);
+		getLife.lifeCountLabel = Build.Label(prefix + "CountLabel", getLife.lifeCount.transform);
+		getLife.lifeSprite = Build.Sprite(prefix + "Sprite", t, "life 01");
+		getLife.infinitySprite = Build.Sprite(prefix + "Infinity", t, "life_infinity").gameObject;
+		getLife.infinitySprite.SetActive(false);
+		getLife.showAdsSprite = Build.Button(prefix + "Ads", t, getLife.GetFreeLife).GetComponent<UISprite>();
+		getLife.free = getLife.showAdsSprite.transform;
+		getLife.purchase = Build.Button(prefix + "Purchase", t, getLife.PurchaseRemoveAds).transform;
+		getLife.price = Build.Label(prefix + "Price", getLife.purchase).gameObject;
+	}
+}
