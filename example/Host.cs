@@ -65,11 +65,24 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Sends OnClick to the active object of that name, as NGUI's camera does for a touch.
+	/// Sends OnClick to the active object of that name, else to the button whose label reads it
+	/// (a stage in the list), as NGUI's camera does for a touch.
 	/// </summary>
 	public static void Click(string name)
 	{
 		GameObject go = GameObject.Find(name);
+		if (go == null)
+		{
+			foreach (UIButton button in UnityEngine.Object.FindObjectsOfType<UIButton>())
+			{
+				UILabel label = button.tweenTarget != null ? button.tweenTarget.GetComponent<UILabel>() : null;
+				if (label != null && label.text == name)
+				{
+					go = button.gameObject;
+					break;
+				}
+			}
+		}
 		if (go == null)
 		{
 			Console.WriteLine("nothing to click named " + name);
@@ -90,6 +103,9 @@ public static class Host
 	{
 		PopupManager pm = Singleton.GetPopupManager();
 		string popup = pm != null && pm.popup != null ? pm.popup.name : "none";
+		Loading loading = UnityEngine.Object.FindObjectsOfType<Loading>().Length > 0 ? UnityEngine.Object.FindObjectsOfType<Loading>()[0] : null;
+		if (loading != null)
+			popup += ", loading: " + loading.loadingText.text;
 		bool music = false;
 		foreach (ANAMusic.Clip clip in ANAMusic.clips.Values)
 			music |= clip.playing;

@@ -14,6 +14,11 @@ public static class MainScene
 		Resources.Register("Prefabs/MainMenu/CurrentStageDeco", () => Deco("CurrentStageDeco"));
 		Resources.Register("Prefabs/MainMenu/CurrentStageDecoAni", () => Deco("CurrentStageDecoAni"));
 		Resources.Register("Prefabs/MainMenu/EndLine", () => Build.Sprite("EndLine", null, "stage_end01").gameObject);
+		Resources.Register("Prefabs/MainMenu/Loading", Loading);
+		Resources.Register("Prefabs/UI/UITutorial", Tutorial);
+		Resources.Register("Prefabs/UI/UILoadingDot", () => Build.Sprite("UILoadingDot", null, "loading_dot").gameObject);
+		Resources.Register("Prefabs/UI/UINetworkStatus", () => Build.Label("UINetworkStatus", null, "Check the network connection.").gameObject);
+		Resources.Register("Prefabs/GetLifeCountMain", GetLifeCountMain);
 		Resources.Register("Prefabs/MainMenu/EndLine_Clear", () => Build.Sprite("EndLine_Clear", null, "stage_end02").gameObject);
 	}
 
@@ -25,6 +30,39 @@ public static class MainScene
 		go.AddComponent<IABManager>();
 		Build.Add<InternetReachabilityVerifier>("callstate", go.transform);
 		return go;
+	}
+
+	static GameObject Loading()
+	{
+		GameObject root = new GameObject("Loading");
+		Loading loading = root.AddComponent<Loading>();
+		loading.loadingText = Build.Label("LoadingText", root.transform);
+		GameObject reviewObject = Build.Object("Review", root.transform);
+		Review review = reviewObject.AddComponent<Review>();
+		Build.Button("ReviewOK", reviewObject.transform, review.OnClickOK);
+		Build.Button("ReviewCancel", reviewObject.transform, review.OnClickCancel);
+		reviewObject.SetActive(false);
+		loading.review = review;
+		return root;
+	}
+
+	static GameObject Tutorial()
+	{
+		GameObject root = new GameObject("UITutorial");
+		UITutorial tutorial = root.AddComponent<UITutorial>();
+		root.AddComponent<Popup>();
+		Build.Sprite("TutorialPage", root.transform, "tutorial01");
+		Build.Button("TutorialClose", root.transform, tutorial.OnClickClose);
+		return root;
+	}
+
+	static GameObject GetLifeCountMain()
+	{
+		GameObject root = new GameObject("GetLifeCountMain");
+		GetLife getLife = root.AddComponent<GetLife>();
+		GetLifeParts(getLife, "LifeMain");
+		Build.Button("LifeMainClose", root.transform, getLife.Disable);
+		return root;
 	}
 
 	static GameObject StageItem(int index)

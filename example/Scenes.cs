@@ -7,5 +7,7 @@ public static class Scenes
 	{
 		MainScene.RegisterPrefabs();
 		SceneManager.RegisterScene("Main", MainScene.Make);
+		for (int i = 1; i <= GlobalDefine.STAGE_COUNT; i++)
+			SceneManager.RegisterScene(string.Format(GlobalDefine.STAGE_NAME_FORMAT, i), () => Build.Camera("Main Camera", null, 0).tag = "MainCamera");
 	}
 }

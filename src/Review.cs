@@ -1,7 +1,9 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The review prompt of the loading screen; its answers come with the menu issue.
+/// The review prompt of the loading screen: OK or Cancel is remembered in the save, then the
+/// stage loads.
 /// </summary>
 public class Review : MonoBehaviour
 {
@@ -9,4 +11,18 @@ public class Review : MonoBehaviour
 	public string sceneName;
 	[HideInInspector]
 	public int stageIndex;
+
+	public void OnClickOK()
+	{
+		ISingleton<SoundManager>.Instance.PlaySound("button");
+		SaveGame.SetReviewOK();
+		SceneManager.LoadScene(sceneName);
+	}
+
+	public void OnClickCancel()
+	{
+		ISingleton<SoundManager>.Instance.PlaySound("button");
+		SaveGame.SetReviewCancel();
+		SceneManager.LoadScene(sceneName);
+	}
 }

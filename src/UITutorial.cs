@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The tutorial shown before a stage loads; closing it runs closeEvent. Its behaviour comes with
-/// the menu issue.
+/// The tutorial shown before a stage loads. Closing it, by its button or by back through its
+/// Popup, destroys it and runs closeEvent.
 /// </summary>
 public class UITutorial : MonoBehaviour
 {
@@ -10,4 +10,28 @@ public class UITutorial : MonoBehaviour
 
 	[HideInInspector]
 	public CloseEvent closeEvent;
+
+	void Start()
+	{
+		Popup popup = GetComponent<Popup>();
+		popup.closeEvent = OnClickClose;
+		if (Singleton.GetPopupManager())
+		{
+			Singleton.GetPopupManager().popup = popup;
+		}
+	}
+
+	public void OnClickClose()
+	{
+		ISingleton<SoundManager>.Instance.PlaySound("button");
+		if (Singleton.GetPopupManager())
+		{
+			Singleton.GetPopupManager().UpdatePopup();
+		}
+		Destroy(gameObject);
+		if (closeEvent != null)
+		{
+			closeEvent();
+		}
+	}
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine.Advertisements;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +18,21 @@ public abstract class GameTest
 		Singleton.checkAchievement.achievementChecked = false;
 		SocialAPI.bLogin = false;
 		AudioCenter.plays.Clear();
+		Application.quitRequested = false;
+		InternetReachabilityVerifier.SetOnline(true);
+		Advertisement.nextResult = ShowResult.Finished;
+		Social.reportedAchievements.Clear();
+		Social.shownViews.Clear();
+	}
+
+	protected static GameObject Find(string name)
+	{
+		return GameObject.Find(name);
+	}
+
+	protected static string Scene()
+	{
+		return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 	}
 
 	protected static ANAMusic.Clip Music()

@@ -29,9 +29,15 @@ namespace UnityEngine
 			if (callback != null) callback(user.authenticated);
 		}
 
-		public static void ShowAchievementsUI() { shownViews.Add("achievements"); }
+		public static void ShowAchievementsUI() { Show("achievements"); }
 
-		public static void ShowLeaderboardUI() { shownViews.Add("leaderboard"); }
+		public static void ShowLeaderboardUI() { Show("leaderboard"); }
+
+		static void Show(string view)
+		{
+			shownViews.Add(view);
+			Console.WriteLine("[Social] " + view + " view shown");
+		}
 
 		class LocalUser : ILocalUser
 		{
