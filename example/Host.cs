@@ -109,6 +109,28 @@ public static class Host
 		bool music = false;
 		foreach (ANAMusic.Clip clip in ANAMusic.clips.Values)
 			music |= clip.playing;
-		return "[" + SceneManager.GetActiveScene().name + "] popup: " + popup + ", lives: " + SaveGame.GetLifeCount() + ", music: " + (music ? "on" : "off");
+		string status = "[" + SceneManager.GetActiveScene().name + "] popup: " + popup + ", lives: " + SaveGame.GetLifeCount() + ", music: " + (music ? "on" : "off");
+		return Stage.Instance != null ? status + "\n" + StageStatus() : status;
+	}
+
+	/// <summary>
+	/// The stage's state, the runner's board, cell and side, the HUD counts and the camera.
+	/// </summary>
+	static string StageStatus()
+	{
+		Stage stage = Stage.Instance;
+		Board board = stage.GetActiveBoard();
+		Player player = board != null ? board.GetPlayer() : null;
+		string runner = player != null && player.gameObject.activeSelf
+			? "board " + board.x + " (" + player.GetRoadX() + "," + player.GetRoadY() + ") heading " + player.GetDir() + " on " + player.GetUp() + (player.IsProtected() ? " with shield" : "")
+			: "none";
+		UIGame hud = UnityEngine.Object.FindObjectsOfType<UIGame>()[0];
+		Camera cam = null;
+		foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())
+		{
+			if (c.name == "UI Camera") cam = c;
+		}
+		return "  stage: " + stage.GetState() + ", runner: " + runner + ", acorns" + hud.coinLable.text + ", beetles" + hud.beetleLable.text
+			+ ", tries: " + stage.tryCount + ", camera x: " + (cam != null ? cam.transform.position.x : 0f);
 	}
 }

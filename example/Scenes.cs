@@ -6,8 +6,9 @@ public static class Scenes
 	public static void Register()
 	{
 		MainScene.RegisterPrefabs();
+		StagePrefabs.Register();
 		SceneManager.RegisterScene("Main", MainScene.Make);
 		for (int i = 1; i <= GlobalDefine.STAGE_COUNT; i++)
-			SceneManager.RegisterScene(string.Format(GlobalDefine.STAGE_NAME_FORMAT, i), () => Build.Camera("Main Camera", null, 0).tag = "MainCamera");
+			SceneManager.RegisterScene(string.Format(GlobalDefine.STAGE_NAME_FORMAT, i), StageScene.Make);
 	}
 }

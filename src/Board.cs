@@ -1950,6 +1950,7 @@ public class Board : MonoBehaviour
 		if (oldRoad != null)
 		{
 		  oldRoad.gameObject.SetActive(false);
+		  roads[px, py] = null;
 		}
 
 		foreach (var t in goalInfo)

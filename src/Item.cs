@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A Item placed on a board cell; its pickup comes with the stage-play issue.
+/// A shield item on a board cell: touching it gives the runner a shield that takes one crash.
 /// </summary>
 public class Item : Block
 {
@@ -13,5 +13,17 @@ public class Item : Block
 	public void SetBoard(Board b)
 	{
 		board = b;
+	}
+
+	void OnTriggerEnter(Collider other)
+	{
+		if (other.tag != "Player")
+		{
+			return;
+		}
+
+		Stage.Instance.UseProtect();
+		ISingleton<SoundManager>.Instance.PlaySound("item");
+		board.GetItem(gameObject);
 	}
 }

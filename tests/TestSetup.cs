@@ -35,6 +35,35 @@ public abstract class GameTest
 		return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 	}
 
+	/// <summary>
+	/// Opens Main, then the demo stage straight away.
+	/// </summary>
+	protected static Stage OpenStage()
+	{
+		Host.Start();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("stg_001");
+		Host.Wait(0.3f);
+		return Stage.Instance;
+	}
+
+	protected static Player Runner()
+	{
+		return Stage.Instance.GetPlayer();
+	}
+
+	/// <summary>
+	/// Steps frames until the condition holds; false if it did not within the time.
+	/// </summary>
+	protected static bool Until(System.Func<bool> condition, float seconds)
+	{
+		for (float t = 0f; t < seconds; t += Host.FrameTime)
+		{
+			if (condition()) return true;
+			Runtime.Step(Host.FrameTime);
+		}
+		return condition();
+	}
+
 	protected static ANAMusic.Clip Music()
 	{
 		foreach (ANAMusic.Clip clip in ANAMusic.clips.Values)
