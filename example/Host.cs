@@ -130,7 +130,15 @@ public static class Host
 		{
 			if (c.name == "UI Camera") cam = c;
 		}
+		string parts = "";
+		foreach (Cart cart in UnityEngine.Object.FindObjectsOfType<Cart>())
+			parts += " cart " + cart.GetState();
+		foreach (Lift lift in UnityEngine.Object.FindObjectsOfType<Lift>())
+			parts += " lift y " + lift.transform.localPosition.y;
+		foreach (Monster monster in UnityEngine.Object.FindObjectsOfType<Monster>())
+			parts += " " + monster.name.Replace("(Clone)", "") + " (" + monster.GetRoadX() + "," + monster.GetRoadY() + ") " + monster.GetDir() + " on " + monster.GetUp();
 		return "  stage: " + stage.GetState() + ", runner: " + runner + ", acorns" + hud.coinLable.text + ", beetles" + hud.beetleLable.text
-			+ ", tries: " + stage.tryCount + ", camera x: " + (cam != null ? cam.transform.position.x : 0f);
+			+ ", tries: " + stage.tryCount + ", camera x: " + (cam != null ? cam.transform.position.x : 0f)
+			+ (parts.Length > 0 ? "\n  parts:" + parts : "");
 	}
 }

@@ -31,8 +31,16 @@ public static class StagePrefabs
 		Resources.Register("Prefabs/Block/item0", () => Piece<Item>("item0", 20f));
 		Resources.Register("Prefabs/Block/trap0", () => Piece<Trap>("trap0", 8f));
 
+		Resources.Register("Prefabs/Block/cart0", () => Cart("cart0"));
+		Resources.Register("Prefabs/Block/cart1", () => Cart("cart1"));
+		Resources.Register("Prefabs/Block/warp0", Warp);
+		Resources.Register("Prefabs/Block/return_0", () => Return("return_0", LinkType.RIGHT));
+		Resources.Register("Prefabs/Block/return_1", () => Return("return_1", LinkType.LEFT));
+		Resources.Register("Prefabs/Block/switch0", Switch);
+
 		Resources.Register("Prefabs/Player", Player);
 		Resources.Register("Prefabs/Beetle", () => Monster("Beetle"));
+		Resources.Register("Prefabs/Monk", () => Monster("Monk"));
 		Resources.Register("Prefabs/Shield", () => Textured("Shield").AddComponent<Shield>().gameObject);
 		foreach (string effect in new[] { "BeetleEffect", "CoinEffect", "PlayerEffect", "ShieldEffect", "ExitEffect", "SpawnEffect" })
 		{
@@ -108,6 +116,43 @@ public static class StagePrefabs
 		return root;
 	}
 
+	static GameObject Cart(string name)
+	{
+		GameObject root = new GameObject(name);
+		root.AddComponent<Cart>();
+		Build.Add<UITexture>("tex", root.transform);
+		return root;
+	}
+
+	/// <summary>
+	/// The warp hole laid over a line: the runner comes out of it heading right on the top side.
+	/// </summary>
+	static GameObject Warp()
+	{
+		GameObject root = Block("warp0", Road.RoadType.warp);
+		Warp warp = root.AddComponent<Warp>();
+		warp.dir = LinkType.RIGHT;
+		warp.up = LinkType.TOP;
+		return root;
+	}
+
+	static GameObject Return(string name, LinkType linkType)
+	{
+		GameObject root = new GameObject(name);
+		root.AddComponent<Return>().linkType = linkType;
+		Build.Add<UITexture>("arrows", root.transform);
+		return root;
+	}
+
+	static GameObject Switch()
+	{
+		GameObject root = new GameObject("switch0");
+		root.AddComponent<Switch>();
+		UITexture tex = Build.Add<UITexture>("tex", root.transform);
+		Build.Add<UITexture>("tex2", tex.transform);
+		return root;
+	}
+
 	static GameObject Piece<T>(string name, float size) where T : Block
 	{
 		GameObject root = new GameObject(name);
@@ -130,6 +175,7 @@ public static class StagePrefabs
 		root.tag = "Player";
 		root.AddComponent<Player>();
 		root.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 1f);
+		root.transform.GetChild(0).gameObject.AddComponent<Jump>();
 		RotationPlayer spin = root.transform.GetChild(0).gameObject.AddComponent<RotationPlayer>();
 		spin.rotationSpeed = 360f;
 		spin.enabled = false;

@@ -54,7 +54,7 @@ public static class StageScene
 		Piece(right, 2, 5, "item0", 10f);
 	}
 
-	static Board NewBoard(string name, Transform parent, int x)
+	public static Board NewBoard(string name, Transform parent, int x)
 	{
 		Board board = Build.Add<Board>(name, parent);
 		board.transform.localPosition = new Vector3(x * 1280f, 0f, 0f);
@@ -71,7 +71,7 @@ public static class StageScene
 		return board;
 	}
 
-	static void Road(Board board, int x, int y, string block)
+	public static void Road(Board board, int x, int y, string block)
 	{
 		GameObject prefab = (GameObject)Resources.Load("Prefabs/Block/" + block);
 		board.AddRoad(x, y, prefab, 0, Color.white, Color.white, 1, 2);

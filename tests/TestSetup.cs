@@ -36,12 +36,12 @@ public abstract class GameTest
 	}
 
 	/// <summary>
-	/// Opens Main, then the demo stage straight away.
+	/// Opens Main, then a demo stage straight away.
 	/// </summary>
-	protected static Stage OpenStage()
+	protected static Stage OpenStage(string scene = "stg_001")
 	{
 		Host.Start();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("stg_001");
+		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
 		Host.Wait(0.3f);
 		return Stage.Instance;
 	}
