@@ -100,14 +100,18 @@ public static class MainScene
 
 		Transform ui = Build.Object("UI Root", null).transform;
 		ui.gameObject.layer = Build.UILayer;
-		Build.Camera("UI Camera", ui, Build.UILayer);
+		Camera uiCamera = Build.Camera("UI Camera", ui, Build.UILayer);
+		uiCamera.gameObject.AddComponent<AudioListener>();
+		uiCamera.gameObject.AddComponent<AudioListenerChecker>();
 
 		GameObject menuObject = Build.Object("MainMenu", ui);
 		MainMenu menu = menuObject.AddComponent<MainMenu>();
 		GameObject items = Build.Object("MenuItems", menuObject.transform);
 		Build.Tween(items);
 		menu.mainMenuItems = items;
-		Build.Button("Play", items.transform, menu.OnClickPlay);
+		Transform play = Build.Button("Play", items.transform, menu.OnClickPlay).transform;
+		MainButtonDeco playDeco = Build.Sprite("PlayDeco", play, "home_deco01").gameObject.AddComponent<MainButtonDeco>();
+		playDeco.rotationSpeed = 45f;
 		Build.Button("Stage", items.transform, menu.OnClickStage);
 		Build.Button("Option", items.transform, menu.OnClickOption);
 		menu.life = Build.Button("Life", items.transform, menu.OnGetLife).GetComponent<UISprite>();

@@ -1,6 +1,7 @@
 // The host's part: the moving-parts stage served for stg_002. One board: a cart, a jump pad over a
-// gap, a warp pair, a lift, return tiles, a switch over a road, a turning monk on the runner's way
-// and a monk that turns at random on a row of its own. Placed with Board's level-editing calls.
+// gap, a warp pair, a lift, return tiles, a trap on the bottom side of row 5, a switch over a
+// road, a turning monk on the runner's way and a monk that turns at random on a row of its own.
+// Placed with Board's level-editing calls.
 using UnityEngine;
 using LinkType = Road.LinkType;
 
@@ -47,6 +48,7 @@ public static class PartsStage
 		for (int x = 4; x <= 6; x++)
 			StageScene.Road(board, x, 5, "line0");
 		board.AddReturn(6, 5, (GameObject)Resources.Load("Prefabs/Block/return_0"), 0, Color.white, 4);
+		board.AddTrap2(5, 5, (GameObject)Resources.Load("Prefabs/Block/trap2_0"), 0, Color.white, 3);
 
 		for (int x = 4; x <= 9; x++)
 			StageScene.Road(board, x, 7, "line0");

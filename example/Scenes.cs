@@ -9,6 +9,6 @@ public static class Scenes
 		StagePrefabs.Register();
 		SceneManager.RegisterScene("Main", MainScene.Make);
 		for (int i = 1; i <= GlobalDefine.STAGE_COUNT; i++)
-			SceneManager.RegisterScene(string.Format(GlobalDefine.STAGE_NAME_FORMAT, i), i == 2 ? PartsStage.Make : StageScene.Make);
+			SceneManager.RegisterScene(string.Format(GlobalDefine.STAGE_NAME_FORMAT, i), i == 2 ? PartsStage.Make : i == GlobalDefine.STAGE_COUNT ? StageScene.MakeLast : StageScene.Make);
 	}
 }

@@ -38,7 +38,15 @@ public static class StagePrefabs
 		Resources.Register("Prefabs/Block/return_1", () => Return("return_1", LinkType.LEFT));
 		Resources.Register("Prefabs/Block/switch0", Switch);
 
+		Resources.Register("Prefabs/Block/trap2_0", Trap2);
+		Resources.Register("Prefabs/Block/deco0", () => Piece<Decoration>("deco0", 0f));
+		Resources.Register("Prefabs/Block/shadow0", () => Piece<CornerShadow>("shadow0", 0f));
+		Resources.Register("Prefabs/Block/panel0", () => Piece<Panel>("panel0", 0f));
+		Resources.Register("Prefabs/Ending/Ending", Ending);
+
 		Resources.Register("Prefabs/Player", Player);
+		Resources.Register("Prefabs/PlayerClone", PlayerClone);
+		Resources.Register("Prefabs/PlayerImage", PlayerImage);
 		Resources.Register("Prefabs/Beetle", () => Monster("Beetle"));
 		Resources.Register("Prefabs/Monk", () => Monster("Monk"));
 		Resources.Register("Prefabs/Shield", () => Textured("Shield").AddComponent<Shield>().gameObject);
@@ -153,12 +161,57 @@ public static class StagePrefabs
 		return root;
 	}
 
+	/// <summary>
+	/// A block with its texture; a trigger box of that size when it has one.
+	/// </summary>
 	static GameObject Piece<T>(string name, float size) where T : Block
 	{
 		GameObject root = new GameObject(name);
 		root.AddComponent<T>();
-		root.AddComponent<BoxCollider>().size = new Vector3(size, size, 1f);
+		if (size > 0f)
+			root.AddComponent<BoxCollider>().size = new Vector3(size, size, 1f);
 		Build.Add<UITexture>("tex", root.transform);
+		return root;
+	}
+
+	/// <summary>
+	/// A trap on the bottom side of its road: its texture turned over, its box below the centre.
+	/// </summary>
+	static GameObject Trap2()
+	{
+		GameObject root = Piece<Trap2>("trap2_0", 8f);
+		root.GetComponent<BoxCollider>().center = new Vector3(0f, -10f, 0f);
+		root.transform.GetChild(0).localRotation = Quaternion.Euler(0f, 0f, 180f);
+		return root;
+	}
+
+	static GameObject PlayerClone()
+	{
+		GameObject root = new GameObject("PlayerClone");
+		AfterImage afterImage = root.AddComponent<AfterImage>();
+		afterImage.imageCount = 4;
+		afterImage.lifeTime = 0.4f;
+		afterImage.startAlpha = 0.6f;
+		return root;
+	}
+
+	static GameObject PlayerImage()
+	{
+		GameObject root = new GameObject("PlayerImage");
+		UITexture tex = Build.Add<UITexture>("tex", root.transform);
+		tex.gameObject.AddComponent<TweenAlpha>().enabled = false;
+		return root;
+	}
+
+	static GameObject Ending()
+	{
+		GameObject root = new GameObject("Ending");
+		root.AddComponent<Ending>();
+		UISprite mascot = Build.Sprite("EndingMascot", root.transform, "ending_mascot");
+		TweenPosition tween = Build.Tween(mascot.gameObject);
+		tween.from = new Vector3(0f, -400f, 0f);
+		tween.to = Vector3.zero;
+		tween.duration = 1.5f;
 		return root;
 	}
 

@@ -8,6 +8,21 @@ using LinkType = Road.LinkType;
 
 public static class StageScene
 {
+	/// <summary>
+	/// The last stage: the demo stage with the ending waiting to the right of its boards.
+	/// </summary>
+	public static void MakeLast()
+	{
+		Make();
+		Stage stage = Object.FindObjectsOfType<Stage>()[0];
+		GameObject ending = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Ending/Ending"));
+		ending.transform.parent = GameObject.Find("Boards").transform;
+		ending.transform.localPosition = new Vector3(3840f, 0f, 0f);
+		ending.transform.localScale = Vector3.one;
+		ending.SetActive(false);
+		stage.ending = ending;
+	}
+
 	public static void Make()
 	{
 		Build.Camera("Main Camera", null, 0).tag = "MainCamera";
@@ -30,6 +45,8 @@ public static class StageScene
 			Road(left, x, 5, "line0");
 		}
 		Road(left, 11, 5, "corner_a1");
+		left.AddCornerShadow(11, 4, (GameObject)Resources.Load("Prefabs/Block/shadow0"), 0, Color.white, 0);
+		left.AddDeco(10, 4, (GameObject)Resources.Load("Prefabs/Block/deco0"), 0, Color.white, 0);
 		Piece(left, 13, 4, "acorn", 0f);
 		Piece(left, 14, 5, "trap0", -10f);
 		left.goalInfo = new[] { new Board.GoalInfo { x = 13, y = 5, prefabName = "exit0", color0 = Color.white, color1 = Color.white } };

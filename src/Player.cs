@@ -36,6 +36,7 @@ public class Player : Actor {
         UpdateProtect();
 
         rotationPlayer = GetComponentInChildren<RotationPlayer>();
+        CreatePlayerClone();
     }
 
     public override void SetBoard(Board _board)

@@ -145,4 +145,21 @@ public class MovingPartsTests : GameTest
 		Assert.Equal(Road.LinkType.LEFT, Runner().GetDir());
 		Assert.Equal(-scale, Runner().transform.localScale.y);
 	}
+
+	[Fact]
+	public void AShieldBreaksTheSecondTrapUntilTheBoardIsReset()
+	{
+		Board board = OpenParts();
+		Host.Tap();
+		Stage.Instance.UseProtect();
+		Assert.True(Until(() => At(4, 5), 7f));
+		Host.Tap();
+		Assert.True(Until(() => !Runner().IsProtected(), 1f));
+		Assert.Equal(Stage.State.PLAY, Stage.Instance.GetState());
+		Trap2 trap = board.GetTrap2(5, 5)[0];
+		Assert.False(trap.GetComponent<BoxCollider>().enabled);
+
+		board.ResetBlock();
+		Assert.True(trap.GetComponent<BoxCollider>().enabled);
+	}
 }

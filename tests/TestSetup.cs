@@ -23,6 +23,8 @@ public abstract class GameTest
 		Advertisement.nextResult = ShowResult.Finished;
 		Social.reportedAchievements.Clear();
 		Social.shownViews.Clear();
+		AudioListener.pause = false;
+		AudioListener.volume = 1f;
 	}
 
 	protected static GameObject Find(string name)
