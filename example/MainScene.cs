@@ -119,10 +119,9 @@ public static class MainScene
 		Build.Sprite("LoadAchievement", ui, "loading").gameObject.AddComponent<LoadAchievement>();
 
 		// The option window and the popups it opens.
-		GameObject optionObject = Build.Object("OptionWindow", ui);
-		Option option = optionObject.AddComponent<Option>();
-		Build.Tween(optionObject);
-		Popup optionPopup = Build.Popup(optionObject);
+		Option option = Window<Option>("OptionWindow", ui, null);
+		GameObject optionObject = option.gameObject;
+		Popup optionPopup = option.GetComponent<Popup>();
 		menu.optionWindow = optionObject;
 		option.mainMenuItems = items;
 		option.background_aos = Build.Object("Background_aos", optionObject.transform);
@@ -139,10 +138,8 @@ public static class MainScene
 		option.soundCheck_ios = Build.Button("Sound_ios", ios, option.OnClickSound);
 		option.removeADs_ios = Build.Button("OptionLife_ios", ios, option.OnClickGetLife);
 
-		GameObject howObject = Build.Object("HowWindow", ui);
-		How how = howObject.AddComponent<How>();
-		Build.Tween(howObject);
-		Build.Popup(howObject, optionPopup);
+		How how = Window<How>("HowWindow", ui, optionPopup);
+		GameObject howObject = how.gameObject;
 		how.option = optionObject;
 		how.how1 = Build.Sprite("HowPage1", howObject.transform, "how01").gameObject;
 		how.how2 = Build.Sprite("HowPage2", howObject.transform, "how02").gameObject;
@@ -151,19 +148,15 @@ public static class MainScene
 		Build.Button("HowClose", howObject.transform, how.OnClickClose);
 		option.howWindow = howObject;
 
-		GameObject lifeWindow = Build.Object("GetLifeWindow", ui);
-		GetLifeTween lifeTween = lifeWindow.AddComponent<GetLifeTween>();
-		Build.Tween(lifeWindow);
-		Build.Popup(lifeWindow, optionPopup);
+		GetLifeTween lifeTween = Window<GetLifeTween>("GetLifeWindow", ui, optionPopup);
+		GameObject lifeWindow = lifeTween.gameObject;
 		lifeTween.option = optionObject;
 		GetLifeParts(lifeTween, "OptionLife");
 		Build.Button("OptionLifeClose", lifeWindow.transform, lifeTween.OnClickClose);
 		option.getLifeWindow = lifeWindow;
 
-		GameObject googleObject = Build.Object("GooglePlayWindow", ui);
-		GoogleplayPopup google = googleObject.AddComponent<GoogleplayPopup>();
-		Build.Tween(googleObject);
-		Build.Popup(googleObject, optionPopup);
+		GoogleplayPopup google = Window<GoogleplayPopup>("GooglePlayWindow", ui, optionPopup);
+		GameObject googleObject = google.gameObject;
 		google.option = optionObject;
 		Build.Button("Achievement", googleObject.transform, google.OnAchievement);
 		Build.Button("Leaderboard", googleObject.transform, google.OnLeaderboard);
@@ -208,6 +201,18 @@ public static class MainScene
 
 		foreach (GameObject hidden in new[] { optionObject, howObject, lifeWindow, googleObject, getLifeObject, quitObject, stageBar, listRoot })
 			hidden.SetActive(false);
+	}
+
+	/// <summary>
+	/// A window that slides in and that back closes, parentPopup taking its place.
+	/// </summary>
+	static T Window<T>(string name, Transform parent, Popup parentPopup) where T : Component
+	{
+		GameObject go = Build.Object(name, parent);
+		T window = go.AddComponent<T>();
+		Build.Tween(go);
+		Build.Popup(go, parentPopup);
+		return window;
 	}
 
 	/// <summary>

@@ -9,12 +9,7 @@ public static class PartsStage
 {
 	public static void Make()
 	{
-		Build.Camera("Main Camera", null, 0).tag = "MainCamera";
-		Transform ui = Build.Object("UI Root", null).transform;
-		ui.gameObject.layer = Build.UILayer;
-		Build.Camera("UI Camera", ui, Build.UILayer);
-		Build.Add<Stage>("Stage", ui);
-		Transform boards = Build.Object("Boards", ui).transform;
+		Transform boards = StageScene.Frame();
 
 		Board board = StageScene.NewBoard("Board0", boards, 0);
 		board.isStart = true;

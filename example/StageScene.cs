@@ -25,13 +25,7 @@ public static class StageScene
 
 	public static void Make()
 	{
-		Build.Camera("Main Camera", null, 0).tag = "MainCamera";
-		Transform ui = Build.Object("UI Root", null).transform;
-		ui.gameObject.layer = Build.UILayer;
-		Build.Camera("UI Camera", ui, Build.UILayer);
-		Build.Add<Stage>("Stage", ui);
-		Transform boards = Build.Object("Boards", ui).transform;
-
+		Transform boards = Frame();
 		Board left = NewBoard("Board0", boards, 0);
 		left.isStart = true;
 		left.playerStartX = 12;
@@ -69,6 +63,19 @@ public static class StageScene
 		Road(right, 3, 5, "corner_a0");
 		Piece(right, 1, 5, "acorn", 0f);
 		Piece(right, 2, 5, "item0", 10f);
+	}
+
+	/// <summary>
+	/// The cameras and the Stage of a stage scene; returns the parent of its boards.
+	/// </summary>
+	public static Transform Frame()
+	{
+		Build.Camera("Main Camera", null, 0).tag = "MainCamera";
+		Transform ui = Build.Object("UI Root", null).transform;
+		ui.gameObject.layer = Build.UILayer;
+		Build.Camera("UI Camera", ui, Build.UILayer);
+		Build.Add<Stage>("Stage", ui);
+		return Build.Object("Boards", ui).transform;
 	}
 
 	public static Board NewBoard(string name, Transform parent, int x)

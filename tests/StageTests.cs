@@ -170,7 +170,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void PauseStopsTheRunnerUntilBackResumes()
+	public void PauseStopsTheRunnerUntilBackResumesAndLeavingTheAppPauses()
 	{
 		Stage stage = OpenStage();
 		Host.Tap();
@@ -184,5 +184,11 @@ public class StageTests : GameTest
 		Assert.Null(Find("PausePanel"));
 		Host.Wait(0.5f);
 		Assert.NotEqual(x, Runner().GetRoadX());
+
+		Runtime.SendApplicationPause(true);
+		Assert.NotNull(Find("PausePanel"));
+		Assert.False(Music().playing);
+		Runtime.SendApplicationPause(false);
+		Assert.True(Music().playing);
 	}
 }

@@ -78,31 +78,6 @@ namespace UnityEngine
 
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-			if (dot < 0f)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				dot = -dot;
-			}
-			float wa, wb;
-			if (dot > 0.9995f)
-			{
-				wa = 1f - t;
-				wb = t;
-			}
-			else
-			{
-				double theta = Math.Acos(dot);
-				double s = Math.Sin(theta);
-				wa = (float)(Math.Sin((1f - t) * theta) / s);
-				wb = (float)(Math.Sin(t * theta) / s);
-			}
-			return Normalized(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(

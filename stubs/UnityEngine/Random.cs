@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		static System.Random random = new System.Random();
 
-		public static void InitState(int seed) { random = new System.Random(seed); }
-
 		/// <summary>
 		/// A float from min to max, both included.
 		/// </summary>

@@ -365,11 +365,6 @@ namespace UnityEngine
 			invocations.Add(new Invocation { target = target, method = method, time = Time.time + time, repeat = repeat });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour target)
-		{
-			invocations.RemoveAll(i => ReferenceEquals(i.target, target));
-		}
-
 		/// <summary>
 		/// Calls a script's method by name, whatever its access: with the argument when it takes
 		/// one, else without. An exception is printed and the frame goes on, as in the engine.

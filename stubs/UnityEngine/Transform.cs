@@ -30,12 +30,6 @@ namespace UnityEngine
 			set { localScaleField = value; }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRotationField.eulerAngles; }
-			set { localRotationField = Quaternion.Euler(value); }
-		}
-
 		public Transform parent
 		{
 			get { return parentField; }
@@ -89,8 +83,6 @@ namespace UnityEngine
 		}
 
 		static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
-
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
 		/// <summary>
 		/// With worldPositionStays the object keeps where it is in the world, as the engine does
