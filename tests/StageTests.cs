@@ -170,16 +170,19 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void PauseStopsTheRunnerUntilBackResumesAndLeavingTheAppPauses()
+	public void PauseByBackOrButtonStopsTheRunnerUntilResumedAndLeavingTheAppPauses()
 	{
 		Stage stage = OpenStage();
 		Host.Tap();
-		Host.Click("Pause");
+		Host.Command("back");
 		int x = Runner().GetRoadX();
 		Host.Wait(1f);
 		Assert.Equal(x, Runner().GetRoadX());
 		Assert.NotNull(Find("PausePanel"));
 
+		Host.Click("Resume");
+		Assert.Null(Find("PausePanel"));
+		Host.Click("Pause");
 		Host.Command("back");
 		Assert.Null(Find("PausePanel"));
 		Host.Wait(0.5f);
