@@ -110,7 +110,33 @@ public static class Host
 		foreach (ANAMusic.Clip clip in ANAMusic.clips.Values)
 			music |= clip.playing;
 		string status = "[" + SceneManager.GetActiveScene().name + "] popup: " + popup + ", lives: " + SaveGame.GetLifeCount() + ", music: " + (music ? "on" : "off");
-		return Stage.Instance != null ? status + "\n" + StageStatus() : status;
+		if (Stage.Instance != null)
+			status += "\n" + StageStatus();
+		string decor = Decorations();
+		return decor.Length > 0 ? status + "\n  decor:" + decor : status;
+	}
+
+	/// <summary>
+	/// The spinning decorations' angles, the runner's after-images and spin, the return arrows.
+	/// </summary>
+	static string Decorations()
+	{
+		string decor = "";
+		foreach (MonoBehaviour deco in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+		{
+			if (deco is MainButtonDeco || deco is CurrentStageDeco)
+				decor += " " + deco.name.Replace("(Clone)", "") + " " + Math.Round(deco.transform.rotation.eulerAngles.z) + "deg";
+		}
+		foreach (AfterImage afterImage in UnityEngine.Object.FindObjectsOfType<AfterImage>())
+			decor += " after-images " + afterImage.GetComponentsInChildren<UITexture>().Length;
+		foreach (RotationPlayer spin in UnityEngine.Object.FindObjectsOfType<RotationPlayer>())
+		{
+			if (spin.enabled)
+				decor += " falling spin " + Math.Round(spin.transform.rotation.eulerAngles.z) + "deg";
+		}
+		foreach (Return r in UnityEngine.Object.FindObjectsOfType<Return>())
+			decor += " arrows " + r.GetComponentInChildren<UITexture>().uvRect.x.ToString("F2", CultureInfo.InvariantCulture);
+		return decor;
 	}
 
 	/// <summary>

@@ -556,7 +556,7 @@ namespace UnityEngine
 			if (t.IsArray) return t.GetArrayRank() == 1 && Serialized(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serialized(t.GetGenericArguments()[0]);
 			if (typeof(Delegate).IsAssignableFrom(t)) return false;
-			return t.IsSerializable;
+			return Attribute.IsDefined(t, typeof(SerializableAttribute));
 		}
 
 		static object Map(object value, Dictionary<object, object> map)
