@@ -105,7 +105,7 @@ public static class Host
 		string popup = pm != null && pm.popup != null ? pm.popup.name : "none";
 		Loading loading = UnityEngine.Object.FindObjectsOfType<Loading>().Length > 0 ? UnityEngine.Object.FindObjectsOfType<Loading>()[0] : null;
 		if (loading != null)
-			popup += ", loading: " + loading.loadingText.text;
+			popup += ", loading: " + loading.loadingText.text + (loading.review.gameObject.activeSelf ? ", review asked" : "");
 		bool music = false;
 		foreach (ANAMusic.Clip clip in ANAMusic.clips.Values)
 			music |= clip.playing;

@@ -55,12 +55,13 @@ public static class StageScene
 
 		Board right = NewBoard("Board1", boards, 1);
 		Road(right, 0, 4, "line0");
-		Road(right, 1, 4, "line_b0");
-		Road(right, 2, 4, "forkroad0");
-		Road(right, 3, 4, "corner_a3");
-		for (int x = 0; x <= 2; x++)
+		Road(right, 1, 4, "line0");
+		Road(right, 2, 4, "line_b0");
+		Road(right, 3, 4, "forkroad0");
+		Road(right, 4, 4, "corner_a3");
+		for (int x = 0; x <= 3; x++)
 			Road(right, x, 5, "line0");
-		Road(right, 3, 5, "corner_a0");
+		Road(right, 4, 5, "corner_a0");
 		Piece(right, 1, 5, "acorn", 0f);
 		Piece(right, 2, 5, "item0", 10f);
 	}

@@ -65,7 +65,7 @@ public class DecorationTests : GameTest
 	{
 		Stage stage = OpenStage();
 		Host.Tap();
-		Assert.True(Until(() => stage.GetActiveBoard() == stage.GetBoard(1, 0) && Runner().GetRoadX() == 2, 3f));
+		Assert.True(Until(() => stage.GetActiveBoard() == stage.GetBoard(1, 0) && Runner().GetRoadX() == 3, 3f));
 		Host.Tap();
 		RotationPlayer spin = Runner().GetComponentInChildren<RotationPlayer>();
 		Assert.True(Until(() => spin.enabled, 1f));

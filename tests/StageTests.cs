@@ -2,7 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // S1 to S6, S8 and S9 on the demo stage: a loop over rows 4 and 5 of two boards, the runner
-// starting at (12,4) of board 0 heading right on the loop's inner side.
+// starting at (12,4) of board 0 heading right on the loop's inner side. On the outer side wait
+// the wall at (2,4) and the fork at (3,4) of board 1 and the trap at (14,5) of board 0.
 public class StageTests : GameTest
 {
 	[Fact]
@@ -43,7 +44,7 @@ public class StageTests : GameTest
 	{
 		Stage stage = OpenStage();
 		Host.Tap();
-		Assert.True(Until(() => stage.GetActiveBoard() == stage.GetBoard(1, 0) && Runner().GetRoadX() == 2, 3f));
+		Assert.True(Until(() => stage.GetActiveBoard() == stage.GetBoard(1, 0) && Runner().GetRoadX() == 3, 3f));
 		Host.Tap();
 		Host.Wait(Host.FrameTime);
 		Assert.Equal(Road.LinkType.TOP, Runner().GetDir());
@@ -161,7 +162,7 @@ public class StageTests : GameTest
 
 		Host.Tap();
 		Assert.True(Until(() => stage.GetState() == Stage.State.RESET, 2f));
-		Assert.Equal(1, Runner().GetRoadX());
+		Assert.Equal(2, Runner().GetRoadX());
 		Assert.True(Until(() => stage.GetState() == Stage.State.STOP, 4f));
 		Host.Wait(1f);
 		Assert.Same(right, stage.GetActiveBoard());
