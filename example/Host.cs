@@ -103,8 +103,7 @@ public static class Host
 	{
 		PopupManager pm = Singleton.GetPopupManager();
 		string popup = pm != null && pm.popup != null ? pm.popup.name : "none";
-		Loading loading = UnityEngine.Object.FindObjectsOfType<Loading>().Length > 0 ? UnityEngine.Object.FindObjectsOfType<Loading>()[0] : null;
-		if (loading != null)
+		foreach (Loading loading in UnityEngine.Object.FindObjectsOfType<Loading>())
 			popup += ", loading: " + loading.loadingText.text + (loading.review.gameObject.activeSelf ? ", review asked" : "");
 		bool music = false;
 		foreach (ANAMusic.Clip clip in ANAMusic.clips.Values)

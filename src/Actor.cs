@@ -530,6 +530,24 @@ public class Actor : MonoBehaviour {
 		return true;
     }
 
+    /// <summary>
+    /// Puts the actor back on the roads at the centre of road, after a ride or a jump; with no
+    /// road it falls.
+    /// </summary>
+    public void LandOn(Road _road)
+    {
+        if (_road == null)
+        {
+            this.SetState(ActorState.FALLING);
+            return;
+        }
+
+        this.SetRoad(_road);
+        this.InitTime();
+        this.SetState(ActorState.ROAD);
+        this.UpdateTransform(0.5f);
+    }
+
     public void InitTime()
     {
         // New actors start at the centre of their tile.

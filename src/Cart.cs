@@ -114,17 +114,7 @@ public class Cart : Block
 		}
 
 		actor.linkOut = actor.GetDir();
-		Road next = board.GetNextLink(x, y, actor);
-		if (next == null)
-		{
-			actor.SetState(Actor.ActorState.FALLING);
-			return;
-		}
-
-		actor.SetRoad(next);
-		actor.InitTime();
-		actor.SetState(Actor.ActorState.ROAD);
-		actor.UpdateTransform(0.5f);
+		actor.LandOn(board.GetNextLink(x, y, actor));
 	}
 
 	Road.LinkType GetTravelDir()

@@ -62,16 +62,7 @@ public class Jump : MonoBehaviour
 		EnableJump(false, p);
 
 		Board board = Stage.Instance.GetActiveBoard();
-		Road road = landX >= 0 && landY >= 0 && landX < board.width && landY < board.height ? board.GetRoad(landX, landY) : null;
-		if (road == null)
-		{
-			p.SetState(Actor.ActorState.FALLING);
-			return;
-		}
-
-		p.SetRoad(road);
-		p.InitTime();
-		p.SetState(Actor.ActorState.ROAD);
-		p.UpdateTransform(0.5f);
+		bool onBoard = landX >= 0 && landY >= 0 && landX < board.width && landY < board.height;
+		p.LandOn(onBoard ? board.GetRoad(landX, landY) : null);
 	}
 }

@@ -1,10 +1,10 @@
-// Stand-in for UnityEngine.Application. The isPlaying setter (false for the level editor) and
-// quitRequested are the host's part.
+// Stand-in for UnityEngine.Application: the game is always playing here (no editor). quitRequested
+// is the host's part.
 namespace UnityEngine
 {
 	public static class Application
 	{
-		public static bool isPlaying { get; set; } = true;
+		public static bool isPlaying { get { return true; } }
 
 		public static bool quitRequested { get; set; }
 

@@ -17,7 +17,7 @@ namespace UnityEngine
 		static readonly List<Invocation> invocations = new List<Invocation>();
 		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly List<Action> later = new List<Action>();
-		static readonly HashSet<long> touching = new HashSet<long>();
+		static Dictionary<long, BoxCollider[]> touching = new Dictionary<long, BoxCollider[]>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static List<Component> deferred;
 		static int assetDepth;
@@ -116,7 +116,7 @@ namespace UnityEngine
 			invocations.Clear();
 			destroyQueue.Clear();
 			later.Clear();
-			touching.Clear();
+			touching = new Dictionary<long, BoxCollider[]>();
 			deferred = null;
 			Time.time = 0f;
 			Time.deltaTime = 0f;
@@ -423,7 +423,6 @@ namespace UnityEngine
 					if (box != null && box.enabled) boxes.Add(box);
 				}
 			}
-			HashSet<long> now = new HashSet<long>();
 			Dictionary<long, BoxCollider[]> pairs = new Dictionary<long, BoxCollider[]>();
 			for (int i = 0; i < boxes.Count; i++)
 			{
@@ -433,33 +432,20 @@ namespace UnityEngine
 					if (boxes[i].go == boxes[j].go) continue;
 					Rect b = boxes[j].WorldRect();
 					if (a.x > b.x + b.width || b.x > a.x + a.width || a.y > b.y + b.height || b.y > a.y + a.height) continue;
-					long key = PairKey(boxes[i], boxes[j]);
-					now.Add(key);
-					pairs[key] = new BoxCollider[] { boxes[i], boxes[j] };
+					pairs[PairKey(boxes[i], boxes[j])] = new BoxCollider[] { boxes[i], boxes[j] };
 				}
-			}
-			foreach (long key in touching)
-			{
-				if (!now.Contains(key)) exitPending.Add(key);
 			}
 			foreach (KeyValuePair<long, BoxCollider[]> pair in pairs)
 			{
-				string message = touching.Contains(pair.Key) ? "OnTriggerStay" : "OnTriggerEnter";
+				string message = touching.ContainsKey(pair.Key) ? "OnTriggerStay" : "OnTriggerEnter";
 				Touch(pair.Value[0], pair.Value[1], message);
 			}
-			foreach (long key in exitPending)
+			foreach (KeyValuePair<long, BoxCollider[]> pair in touching)
 			{
-				BoxCollider[] last;
-				if (lastPairs.TryGetValue(key, out last)) Touch(last[0], last[1], "OnTriggerExit");
+				if (!pairs.ContainsKey(pair.Key)) Touch(pair.Value[0], pair.Value[1], "OnTriggerExit");
 			}
-			exitPending.Clear();
-			touching.Clear();
-			touching.UnionWith(now);
-			lastPairs = pairs;
+			touching = pairs;
 		}
-
-		static readonly List<long> exitPending = new List<long>();
-		static Dictionary<long, BoxCollider[]> lastPairs = new Dictionary<long, BoxCollider[]>();
 
 		static long PairKey(Component a, Component b)
 		{
