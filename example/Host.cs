@@ -105,6 +105,9 @@ public static class Host
 		string popup = pm != null && pm.popup != null ? pm.popup.name : "none";
 		foreach (Loading loading in UnityEngine.Object.FindObjectsOfType<Loading>())
 			popup += ", loading: " + loading.loadingText.text + (loading.review.gameObject.activeSelf ? ", review asked" : "");
+		GameObject notice = GameObject.Find("UINetworkStatus(Clone)");
+		if (notice != null)
+			popup += ", notice: " + notice.GetComponent<UILabel>().text;
 		bool music = false;
 		foreach (ANAMusic.Clip clip in ANAMusic.clips.Values)
 			music |= clip.playing;

@@ -300,6 +300,9 @@ public static class StagePrefabs
 		popup.ending = Panel("EndingPanel", popup.transform);
 		Build.Button("EndingHome", popup.ending.transform, popup.Home);
 		popup.noLife = Panel("NoLife", popup.transform);
+		GetLife getLife = popup.noLife.AddComponent<GetLife>();
+		MainScene.GetLifeParts(getLife, "NoLife");
+		Build.Button("NoLifeClose", popup.noLife.transform, getLife.Disable);
 		Build.Button("NoLifeHome", popup.noLife.transform, popup.Home);
 		return root;
 	}

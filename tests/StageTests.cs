@@ -119,7 +119,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void TheLastLifeLostShowsTheNoLifePopupAndOnlineAnAd()
+	public void TheLastLifeLostShowsTheNoLifePopupAndOnlineAnAdAndClosingItPlaysOn()
 	{
 		PlayerPrefs.SetInt(GlobalDefine.LIFE_COUNT, 1);
 		Stage stage = OpenStage();
@@ -131,8 +131,16 @@ public class StageTests : GameTest
 		Assert.Equal(shown + 1, UnityEngine.Advertisements.Advertisement.shownCount);
 		Host.Wait(1f);
 		Assert.Equal(Stage.State.RESET, stage.GetState());
-		Host.Command("back");
-		Assert.Equal("Main", Scene());
+		Assert.Equal(15, SaveGame.GetLifeCount());
+
+		Host.Click("NoLifeClose");
+		Assert.False(stage.IsShowNoLife());
+		Assert.True(Until(() => stage.init && stage.GetState() == Stage.State.STOP, 2f));
+		Assert.Equal(1, Runner().GetRoadX());
+		Assert.Equal(4, Runner().GetRoadY());
+		Assert.Equal(Road.LinkType.BOTTOM, Runner().GetUp());
+		Host.Tap();
+		Assert.Equal(Stage.State.PLAY, stage.GetState());
 	}
 
 	[Fact]

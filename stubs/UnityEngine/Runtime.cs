@@ -91,9 +91,13 @@ namespace UnityEngine
 					Call(b, "LateUpdate", null);
 			}
 
-			foreach (Object o in destroyQueue.ToArray())
+			// An OnDestroy may destroy more; those go in the same frame.
+			while (destroyQueue.Count > 0)
+			{
+				Object o = destroyQueue[0];
+				destroyQueue.RemoveAt(0);
 				DestroyNow(o);
-			destroyQueue.Clear();
+			}
 
 			SceneManagement.SceneManager.LoadPending();
 			Input.EndFrame();
