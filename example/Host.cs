@@ -28,7 +28,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Runs one typed command and the frames after it; false for an unknown command.
+	/// Runs one typed command and the frames after it; false for an unknown command or a wait
+	/// without a number.
 	/// </summary>
 	public static bool Command(string line)
 	{
@@ -46,7 +47,10 @@ public static class Host
 				Input.PressKey(KeyCode.Escape);
 				break;
 			case "wait":
-				Wait(float.Parse(arg, CultureInfo.InvariantCulture));
+				float seconds;
+				if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+					return false;
+				Wait(seconds);
 				return true;
 			case "online":
 				InternetReachabilityVerifier.SetOnline(true);

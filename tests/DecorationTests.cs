@@ -61,18 +61,8 @@ public class DecorationTests : GameTest
 	}
 
 	[Fact]
-	public void TheFallingRunnerSpinsAndReturnArrowsScroll()
+	public void ReturnArrowsScroll()
 	{
-		Stage stage = OpenStage();
-		Host.Tap();
-		Assert.True(Until(() => stage.GetActiveBoard() == stage.GetBoard(1, 0) && Runner().GetRoadX() == 3, 3f));
-		Host.Tap();
-		RotationPlayer spin = Runner().GetComponentInChildren<RotationPlayer>();
-		Assert.True(Until(() => spin.enabled, 1f));
-		float z = spin.transform.rotation.eulerAngles.z;
-		Host.Wait(0.1f);
-		Assert.NotEqual(z, spin.transform.rotation.eulerAngles.z);
-
 		Board board = OpenStage("stg_002").GetBoard(0, 0);
 		UITexture arrows = board.GetReturn(6, 5)[0].GetComponentInChildren<UITexture>();
 		float x = arrows.uvRect.x;

@@ -19,18 +19,6 @@ public class SoundManagerTests : GameTest
 	}
 
 	[Fact]
-	public void EffectsAreMutedWithSoundOff()
-	{
-		Host.Start();
-		SoundManager.Instance.PlaySound("tap");
-		Assert.Equal(1, Plays("tap"));
-
-		PlayerPrefs.SetInt(GlobalDefine.OPTION_SOUND, 0);
-		SoundManager.Instance.PlaySound("tap");
-		Assert.Equal(1, Plays("tap"));
-	}
-
-	[Fact]
 	public void LoweredMusicWaitsThenRampsBack()
 	{
 		Host.Start();

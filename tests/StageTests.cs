@@ -40,7 +40,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void ATapAtTheForkTakesItsBranchIntoTheVoidAndTheRunnerFalls()
+	public void ATapAtTheForkTakesItsBranchIntoTheVoidAndTheRunnerFallsSpinning()
 	{
 		Stage stage = OpenStage();
 		Host.Tap();
@@ -48,6 +48,11 @@ public class StageTests : GameTest
 		Host.Tap();
 		Host.Wait(Host.FrameTime);
 		Assert.Equal(Road.LinkType.TOP, Runner().GetDir());
+		RotationPlayer spin = Runner().GetComponentInChildren<RotationPlayer>();
+		Assert.True(Until(() => spin.enabled, 1f));
+		float z = spin.transform.rotation.eulerAngles.z;
+		Host.Wait(0.1f);
+		Assert.NotEqual(z, spin.transform.rotation.eulerAngles.z);
 		Assert.True(Until(() => stage.GetState() == Stage.State.RESET, 4f));
 		Assert.Equal(1, stage.tryCount);
 	}

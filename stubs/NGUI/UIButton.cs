@@ -5,12 +5,11 @@ using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
 {
-	public enum State { Normal, Hover, Pressed, Disabled }
+	public enum State { Normal, Disabled }
 
 	public GameObject tweenTarget;
 	public Color defaultColor = Color.white;
 	public Color hover = Color.white;
-	public Color pressed = Color.white;
 	public Color disabledColor = Color.white;
 	public State state = State.Normal;
 
@@ -21,8 +20,6 @@ public class UIButtonColor : MonoBehaviour
 		if (w == null) return;
 		switch (newState)
 		{
-			case State.Hover: w.color = hover; break;
-			case State.Pressed: w.color = pressed; break;
 			case State.Disabled: w.color = disabledColor; break;
 			default: w.color = defaultColor; break;
 		}
@@ -44,8 +41,6 @@ public class UIButton : UIButtonColor
 		if (sprite == null) return;
 		switch (newState)
 		{
-			case State.Hover: sprite.spriteName = hoverSprite; break;
-			case State.Pressed: sprite.spriteName = pressedSprite; break;
 			case State.Disabled: sprite.spriteName = disabledSprite; break;
 			default: sprite.spriteName = normalSprite; break;
 		}

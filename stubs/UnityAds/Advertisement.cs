@@ -1,6 +1,7 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements), the ad service (not rebuilt): an ad is
-// ready once initialized and reports its result on the next frame. nextResult is the host's
-// part: Finished unless a test asks for Skipped or Failed.
+// ready once initialized and reports its result on the next frame. nextResult and shownCount
+// are the host's part: the result is Finished unless a test asks for Skipped or Failed, and
+// shownCount counts the ads shown.
 using System;
 
 namespace UnityEngine.Advertisements

@@ -1,6 +1,5 @@
 // Stand-in for the engine's assets: TextAsset, Texture, Texture2D and Material. No pixels.
 using System;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -15,8 +14,6 @@ namespace UnityEngine
 		}
 
 		public byte[] bytes { get { return data; } }
-
-		public string text { get { return Encoding.UTF8.GetString(data); } }
 	}
 
 	public class Texture : Object

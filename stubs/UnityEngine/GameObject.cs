@@ -15,8 +15,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, new Type[0]) { }
 
 		public GameObject(string name, params Type[] components)

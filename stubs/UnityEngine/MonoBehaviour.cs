@@ -10,8 +10,6 @@ namespace UnityEngine
 		/// </summary>
 		public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
 
-		public void Invoke(string methodName, float time) { Runtime.Invoke(this, methodName, time, -1f); }
-
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Runtime.Invoke(this, methodName, time, repeatRate); }
 	}
 }

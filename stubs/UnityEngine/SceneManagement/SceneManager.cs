@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.SceneManagement: scenes are built by the builders that the host
-// registered under their names. RegisterScene is the host's part.
+// registered under their names. RegisterScene, GetActiveScene and Scene are the host's part.
 using System;
 using System.Collections.Generic;
 
