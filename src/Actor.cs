@@ -492,21 +492,7 @@ public class Actor : MonoBehaviour {
                 }
                 else
                 {
-                    Stage.Instance.SetState(Stage.State.RESET);
-                    Stage.Instance.DisablePlayer();
-
-                    // The crash effect reports PlayerDie to the board once its sequence ends, so
-                    // removing the player is deferred until then.
-                    GameObject obj = (GameObject)Instantiate(Stage.Instance.playerEffectPrefab);
-                    obj.transform.parent = this.transform.parent;
-                    obj.transform.localPosition = this.transform.localPosition;
-                    obj.transform.localRotation = this.transform.localRotation;
-                    obj.transform.localScale = this.transform.localScale;
-                    TextureSequence seq = obj.GetComponentInChildren<TextureSequence>();
-                    seq.eventObject = board.gameObject;
-                    seq.eventName = "PlayerDie";
-
-                    SoundManager.Instance.PlaySound("crash");
+                    Crash(this.transform, board);
                 }
             }
             return false;
@@ -528,6 +514,28 @@ public class Actor : MonoBehaviour {
         this.turnable |= this.turnableEnd;
 
 		return true;
+    }
+
+    /// <summary>
+    /// The runner crashes: the stage stops and the crash effect plays where the runner stood. The
+    /// effect reports PlayerDie to the board once its sequence ends, so removing the player is
+    /// deferred until then.
+    /// </summary>
+    public static void Crash(Transform runner, Board board)
+    {
+        Stage.Instance.SetState(Stage.State.RESET);
+        Stage.Instance.DisablePlayer();
+
+        GameObject obj = (GameObject)Instantiate(Stage.Instance.playerEffectPrefab);
+        obj.transform.parent = runner.parent;
+        obj.transform.localPosition = runner.localPosition;
+        obj.transform.localRotation = runner.localRotation;
+        obj.transform.localScale = runner.localScale;
+        TextureSequence seq = obj.GetComponentInChildren<TextureSequence>();
+        seq.eventObject = board.gameObject;
+        seq.eventName = "PlayerDie";
+
+        SoundManager.Instance.PlaySound("crash");
     }
 
     /// <summary>

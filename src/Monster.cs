@@ -132,22 +132,7 @@ public class Monster : Actor
             // counts as hit only when both move roughly the same way.
             if (dot > 0.5f)
             {
-                Stage.Instance.SetState(Stage.State.RESET);
-                Stage.Instance.DisablePlayer();
-
-                GameObject goInstance = GameObject.Instantiate(Stage.Instance.playerEffectPrefab) as GameObject;
-                goInstance.transform.parent = other.transform.parent;
-                goInstance.transform.localPosition = other.transform.localPosition;
-                goInstance.transform.localRotation = other.transform.localRotation;
-                goInstance.transform.localScale = other.transform.localScale;
-
-                TextureSequence effect = goInstance.GetComponentInChildren<TextureSequence>();
-                // The death effect raises "PlayerDie" on the board when it ends, so the reset
-                // waits for the animation.
-                effect.eventObject = this.board.gameObject;
-                effect.eventName = "PlayerDie";
-
-                ISingleton<SoundManager>.Instance.PlaySound("crash");
+                Actor.Crash(other.transform, this.board);
             }
         }
     }

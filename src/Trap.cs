@@ -35,7 +35,7 @@ public class Trap : Block
 			return;
 		}
 
-		Crash(player, board);
+		Actor.Crash(player.transform, board);
 	}
 
 	void OnTriggerExit(Collider other)
@@ -44,27 +44,5 @@ public class Trap : Block
 		{
 			useShield = false;
 		}
-	}
-
-	/// <summary>
-	/// The runner crashes: the stage stops, and the crash effect tells the board PlayerDie once it
-	/// has played.
-	/// </summary>
-	public static void Crash(Player player, Board board)
-	{
-		Stage.Instance.SetState(Stage.State.RESET);
-		Stage.Instance.DisablePlayer();
-
-		GameObject goInstance = GameObject.Instantiate(Stage.Instance.playerEffectPrefab) as GameObject;
-		goInstance.transform.parent = player.transform.parent;
-		goInstance.transform.localPosition = player.transform.localPosition;
-		goInstance.transform.localRotation = player.transform.localRotation;
-		goInstance.transform.localScale = player.transform.localScale;
-
-		TextureSequence effect = goInstance.GetComponentInChildren<TextureSequence>();
-		effect.eventObject = board.gameObject;
-		effect.eventName = "PlayerDie";
-
-		ISingleton<SoundManager>.Instance.PlaySound("crash");
 	}
 }

@@ -28,7 +28,7 @@ public class Trap2 : Block
 			return;
 		}
 
-		Trap.Crash(player, board);
+		Actor.Crash(player.transform, board);
 	}
 
 	void Break(bool broken)
