@@ -467,9 +467,7 @@ public class Actor : MonoBehaviour {
 
         if (road.GetInterpolatedTransform(this, this.linkIn, this.linkOut, this.linkUp, f, this.GetUp(), out position, out rotation) == false)
         {
-            // This cast throws for any actor that is not a Player, so the null test below never
-            // catches a non-player.
-            Player player = (Player)this;
+            Player player = this as Player;
             if (player != null)
             {
                 if (player.IsProtected())		// 집중력에 의해 충돌을 막아낸 상태.

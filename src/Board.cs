@@ -147,12 +147,12 @@ public class Board : MonoBehaviour
 		checkPointX = -1;
 		checkPointY = -1;
 
-		// If another board already sits at x,y this object is destroyed immediately, yet the rest
-		// of Start still runs on it.
+		// If another board already sits at x,y this object is destroyed and goes no further.
 		if (Stage.Instance.AddBoard(this, x, y) == false)
 		{
 			Debug.Log("this board already exists at x, y = " + x + ", " + y);
 			DestroyImmediate(this.gameObject);
+			return;
 		}
 
 		if (isStart)
@@ -1324,7 +1324,7 @@ public class Board : MonoBehaviour
 		for (int i = 0; i < monsterInfo.Length; i++)
 		{
 		  MonsterInfo mi = monsterInfo[i];
-		  mi.takeCoin = false;
+		  monsterInfo[i].takeCoin = false;
 
 		  if (mi.monsterType == MonsterType.COIN ||
 			  mi.monsterType == MonsterType.TURN_COIN)

@@ -41,10 +41,10 @@ public class Player : Actor {
 
     public override void SetBoard(Board _board)
     {
-        // Both the old and the new board are passed to SetPlayer.
+        // The old board lets the player go, and the new board takes it.
         if (board != null)
         {
-            board.SetPlayer(this);
+            board.SetPlayer(null);
         }
 
         board = _board;
@@ -140,7 +140,7 @@ public class Player : Actor {
 
                 if (shieldObject != null)
                 {
-                    tex.fillAmount = 1f;
+                    shieldObject.GetComponentInChildren<UITexture>().fillAmount = 1f;
                 }
             }
         }
@@ -459,7 +459,7 @@ public class Player : Actor {
 
                     if (shieldObject != null)
                     {
-                        tex.fillAmount = 1f;
+                        shieldObject.GetComponentInChildren<UITexture>().fillAmount = 1f;
                     }
 
                     ISingleton<SoundManager>.Instance.PlaySound("falling");

@@ -31,7 +31,7 @@ public static class RoadSpeed
 				else if (linkUp == Road.LinkType.BOTTOM)
 					return curveSpeed0 * longWay;
 				else
-					return 1f;
+					return curveSpeed0;
 
 			case Road.LinkType.BOTTOM:
 				if (linkUp == Road.LinkType.TOP)
@@ -39,7 +39,7 @@ public static class RoadSpeed
 				else if (linkUp == Road.LinkType.BOTTOM)
 					return curveSpeed0 * shortWay;
 				else
-					return 1f;
+					return curveSpeed0;
 
 			// Half-diagonal turns use curveSpeed1. Their long-lane value is also scaled by 0.9.
 			case Road.LinkType.RIGHTTOP:
@@ -312,7 +312,7 @@ public static class RoadSpeed
 
 			case Road.LinkType.LEFT:
 				if(linkUp == Road.LinkType.RIGHTTOP)
-					return curveSpeed1*longWay;
+					return curveSpeed1*longWay*0.9f;
 				else if(linkUp == Road.LinkType.LEFTBOTTOM)
 					return curveSpeed1*shortWay;
 				else

@@ -305,6 +305,11 @@ public class SaveGame : MonoBehaviour
 
 	static public void IncLifeCount(int increase)
 	{
+		if (allClear)
+		{
+			return;
+		}
+
 		int count = GetLifeCount();
 		// A -1 (unlimited) count is never written back, so buying ad removal keeps the stored
 		// value untouched.

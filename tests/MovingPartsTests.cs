@@ -98,13 +98,17 @@ public class MovingPartsTests : GameTest
 	}
 
 	[Fact]
-	public void MonstersReverseOnTheirTurnCellsAndOneFlipsAtRandom()
+	public void MonstersReverseOnTheirTurnCellsAndOneFlipsAtRandomAndAWallOnlyHoldsThem()
 	{
-		OpenParts();
+		Board board = OpenParts();
 		Host.Tap();
 		Monster[] monks = Object.FindObjectsOfType<Monster>();
 		Monster patrol = monks[0].GetRoadY() == 1 ? monks[0] : monks[1];
 		Monster random = monks[0].GetRoadY() == 1 ? monks[1] : monks[0];
+		board.AddRoad(12, 1, (GameObject)Resources.Load("Prefabs/Block/line_b0"), 0, Color.white, Color.white, 1, 2);
+		patrol.LandOn(board.GetRoad(12, 1));
+		Assert.False(patrol.UpdateTransform(0.5f));
+		Assert.Equal(Stage.State.PLAY, Stage.Instance.GetState());
 		Assert.True(Until(() => patrol.GetDir() == Road.LinkType.LEFT, 4f));
 		Assert.Equal(13, patrol.GetRoadX());
 		Road.LinkType up = random.GetUp();

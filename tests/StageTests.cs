@@ -37,6 +37,13 @@ public class StageTests : GameTest
 		Host.Wait(Host.FrameTime);
 		Assert.Equal(Road.LinkType.TOP, Runner().GetUp());
 		Assert.Equal(-scale, Runner().transform.localScale.y);
+
+		// A curve keeps its unscaled speed for an up on neither side, and a half-diagonal's long
+		// lane is scaled by 0.9 whichever way it is entered.
+		Assert.Equal(RoadSpeed.curveSpeed0, RoadSpeed.GetRoadSpeed(Road.LinkType.LEFT, Road.LinkType.TOP, Road.LinkType.LEFTTOP));
+		Assert.Equal(RoadSpeed.curveSpeed0, RoadSpeed.GetRoadSpeed(Road.LinkType.LEFT, Road.LinkType.BOTTOM, Road.LinkType.LEFTBOTTOM));
+		Assert.Equal(RoadSpeed.GetRoadSpeed(Road.LinkType.RIGHTTOP, Road.LinkType.LEFT, Road.LinkType.RIGHTBOTTOM),
+			RoadSpeed.GetRoadSpeed(Road.LinkType.RIGHTBOTTOM, Road.LinkType.LEFT, Road.LinkType.RIGHTTOP));
 	}
 
 	[Fact]
