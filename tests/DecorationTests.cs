@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// V5: the decorations and checks that the host puts in its scenes and prefabs.
+// The decorations and checks that the host puts in its scenes and prefabs.
 public class DecorationTests : GameTest
 {
 	static string Log(Action action)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// S10: the last stage (stg_122) holds the ending.
+// The last stage (stg_122) holds the ending.
 public class EndingTests : GameTest
 {
 	[Fact]

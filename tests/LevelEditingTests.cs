@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// V4: the level editor's calls on Board, on a board of the demo stage.
+// The level editor's calls on Board, on a board of the demo stage.
 public class LevelEditingTests : GameTest
 {
 	static GameObject Prefab(string block)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// M3, M5 to M9: the windows of the main menu.
+// The windows of the main menu.
 public class MenuWindowTests : GameTest
 {
 	[Fact]

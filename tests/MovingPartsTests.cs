@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// S7 on the moving-parts stage (stg_002): the runner starts at (0,1) heading right, rides the cart
+// The moving-parts stage (stg_002): the runner starts at (0,1) heading right, rides the cart
 // from (2,1) to (4,1), jumps from (6,1) to (8,1), warps from (9,1) to (1,3), rides the lift from
 // (3,3) down to (3,5), turns on the return tile at (6,5), and meets a turning monk on row 1.
 public class MovingPartsTests : GameTest

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-// M2, M4 and M10: from the menu into a stage.
+// From the menu into a stage.
 public class PlayTests : GameTest
 {
 	[Fact]

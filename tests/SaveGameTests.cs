@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-// V1 save data and V3 the ad reward.
+// Save data and the ad reward.
 public class SaveGameTests : GameTest
 {
 	[Fact]
