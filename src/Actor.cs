@@ -642,11 +642,11 @@ public class Actor : MonoBehaviour {
             scale.y *= -1.0f;
             this.transform.localScale = scale;
 
-            this.up = (Road.LinkType)GetInverseDir(this.up);
+            this.up = GetInverseDir(this.up);
 
             if ((this.turnableStart == false) && (this.turnableEnd == false))		// 회전 가능하지 않지만 카트는 가능한 상황
             {
-                this.linkUp = (Road.LinkType)GetInverseDir(this.linkUp);
+                this.linkUp = GetInverseDir(this.linkUp);
             }
 
             this.prevUp = GetInverseDir(this.prevUp);
@@ -680,7 +680,7 @@ public class Actor : MonoBehaviour {
             this.linkOut = infoArray[newIndex].linkOut;
             this.invPreTurn = infoArray[newIndex].invPreTurn;
 
-            this.dir = (Road.LinkType)GetInverseDir(this.linkIn);
+            this.dir = GetInverseDir(this.linkIn);
             this.up = this.linkUp;
 
             road.UpdatePlayerDir(this);
@@ -734,7 +734,7 @@ public class Actor : MonoBehaviour {
                 this.linkUp = GetInverseDir(this.linkUp);
             }
 
-            this.dir = (Road.LinkType)GetInverseDir(this.linkIn);
+            this.dir = GetInverseDir(this.linkIn);
             this.up = this.linkUp;
 
             road.UpdatePlayerDir(this);

@@ -128,7 +128,7 @@ public class RoadImpl : Road {
                     v += dOff;
                     // Overrides the rotation chosen by the switch above with the angle saved
                     // during the turn.
-                    q = Quaternion.Euler(0, 0, (actor).tempAngle);
+                    q = Quaternion.Euler(0, 0, actor.tempAngle);
                 }
             }
             else {

@@ -136,7 +136,7 @@ public class StageList : MonoBehaviour
 		{
 			int index2 = i / 4;
 
-			GameObject gameObject = ((Transform)lstStage[i]).gameObject;
+			GameObject gameObject = lstStage[i].gameObject;
 
 			gameObject.transform.localPosition = new Vector3(index2 * unitPos, 0.0f, 0.0f);
 			gameObject.transform.localScale = Vector3.one;
@@ -145,7 +145,7 @@ public class StageList : MonoBehaviour
 		int currentStage = SaveGame.GetCurrentStage();
 		// The saved current stage must be below STAGE_COUNT or this index is out of range.
 		Vector3 camPos = lstStage[currentStage].GetComponentInChildren<UIDragCamera>().transform.localPosition;
-		Vector3 currentPos = ((Transform)lstStage[currentStage]).localPosition;
+		Vector3 currentPos = lstStage[currentStage].localPosition;
 		Vector3 pos = currentPos + camPos;
 
 		// Keeps the current stage 150 units in from the left edge but never scrolls before 0;
