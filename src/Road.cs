@@ -226,9 +226,7 @@ public class Road : Block {
 
 	public virtual LinkType GetCounterLink(LinkType linkType, LinkType linkUp)
 	{
-		LinkType ret = LinkType.LEFT;
-
-		return ret;
+		return LinkType.LEFT;
 	}
 	
 	public RoadType GetRoadType()
@@ -696,9 +694,7 @@ public class Road : Block {
 
 	protected virtual LinkType GetCounterLinkUp(LinkType linkIn, LinkType linkOut, LinkType linkUp)
 	{
-		LinkType ret = linkUp;
-		
-		return ret;
+		return linkUp;
 	}
 
 

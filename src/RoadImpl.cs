@@ -536,15 +536,10 @@ public class RoadImpl : Road {
     }
 
     /// <summary>
-    /// Exit link for a given entry and up side, taken from the link table. The LEFT initial value
-    /// is always overwritten.
+    /// Exit link for a given entry and up side, taken from the link table.
     /// </summary>
     public override LinkType GetCounterLink(LinkType linkType, LinkType linkUp) {
-        LinkType lo = LinkType.LEFT;
-
-        lo = (FindLinkInfo(linkUp, linkType)).linkOut;
-
-        return lo;
+        return FindLinkInfo(linkUp, linkType).linkOut;
     }
 
     /// <summary>

@@ -50,8 +50,7 @@ public class SaveGame : MonoBehaviour
 		}
 
 		string stageStr = string.Format(GlobalDefine.STAGE_FORMAT, stageIndex);
-		int result = PlayerPrefs.GetInt(stageStr, 0);
-		return result;
+		return PlayerPrefs.GetInt(stageStr, 0);
 	}
 
 	static public void SetCurrentStage(int stageIndex)
@@ -61,8 +60,7 @@ public class SaveGame : MonoBehaviour
 
 	static public int GetCurrentStage()
 	{
-		int result = PlayerPrefs.GetInt(GlobalDefine.CURRENT_STAGE_FORMAT, 0);
-		return result;
+		return PlayerPrefs.GetInt(GlobalDefine.CURRENT_STAGE_FORMAT, 0);
 	}
 
 	static public void SetScore(int stageIndex, int score)
@@ -89,8 +87,7 @@ public class SaveGame : MonoBehaviour
 		}
 
 		string scoreStr = string.Format(GlobalDefine.STAGE_SCORE_FORMAT, stageIndex);
-		int result = PlayerPrefs.GetInt(scoreStr, 0);
-		return result;
+		return PlayerPrefs.GetInt(scoreStr, 0);
 	}
 
 	/// <summary>
@@ -296,8 +293,7 @@ public class SaveGame : MonoBehaviour
 		bool remove = SaveGame.GetRemoveAds();
 		if (!remove)
 		{
-			int result = PlayerPrefs.GetInt(GlobalDefine.LIFE_COUNT, GlobalDefine.DEFAULT_LIFE_COUNT);
-			return result;
+			return PlayerPrefs.GetInt(GlobalDefine.LIFE_COUNT, GlobalDefine.DEFAULT_LIFE_COUNT);
 		}
 
 		return -1;
