@@ -25,7 +25,7 @@ public class GoogleplayPopup : MonoBehaviour
         // Without a login only sign-in starts; the achievements screen does not open, so the
         // player has to tap again.
         if (SocialAPI.bLogin == true)
-            SocialAPI.ShowAhciveUI();
+            SocialAPI.ShowAchievementUI();
         else
             SocialAPI.LoginSocial();
     }

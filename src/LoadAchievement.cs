@@ -17,7 +17,7 @@ public class LoadAchievement : MonoBehaviour
 		if (SocialAPI.bLogin)
 		{
 			SaveGame.SendLeaderBoard();
-			SaveGame.SendArchievement();
+			SaveGame.SendAchievement();
 			Singleton.checkAchievement.achievementChecked = true;
 			gameObject.SetActive(false);
 		}

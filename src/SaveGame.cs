@@ -123,7 +123,7 @@ public class SaveGame : MonoBehaviour
 	}
 
 	//업적전송....
-	static public void SendArchievement()
+	static public void SendAchievement()
 	{
 		int clearCount = 0;
 		int perfectCount = 0;
@@ -150,81 +150,81 @@ public class SaveGame : MonoBehaviour
 		if (clearCount >= 10)
 		{
 			Debug.Log("Archievenemt: achievement_stage_10_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_10_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_10_CLEAR");
 		}
 
 		if (clearCount >= 20)
 		{
 			Debug.Log("Archievenemt: achievement_stage_20_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_20_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_20_CLEAR");
 		}
 
 		if (clearCount >= 30)
 		{
 			Debug.Log("Archievenemt: achievement_stage_30_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_30_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_30_CLEAR");
 		}
 
 		if (clearCount >= 40)
 		{
 			Debug.Log("Archievenemt: achievement_stage_40_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_40_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_40_CLEAR");
 		}
 
 		if (clearCount >= 50)
 		{
 			Debug.Log("Archievenemt: achievement_stage_50_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_50_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_50_CLEAR");
 		}
 
 		if (clearCount >= 60)
 		{
 			Debug.Log("Archievenemt: achievement_stage_60_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_60_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_60_CLEAR");
 		}
 
 		if (clearCount >= 70)
 		{
 			Debug.Log("Archievenemt: achievement_stage_70_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_70_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_70_CLEAR");
 		}
 
 		if (clearCount >= 80)
 		{
 			Debug.Log("Archievenemt: achievement_stage_80_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_80_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_80_CLEAR");
 		}
 
 		if (clearCount >= 90)
 		{
 			Debug.Log("Archievenemt: achievement_stage_90_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_90_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_90_CLEAR");
 
 		}
 
 		if (clearCount >= 100)
 		{
 			Debug.Log("Archievenemt: achievement_stage_100_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_100_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_100_CLEAR");
 		}
 
 		if (clearCount >= 110)
 		{
 			Debug.Log("Archievenemt: achievement_stage_110_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_110_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_110_CLEAR");
 		}
 
 		if (clearCount >= 120)
 		{
 			Debug.Log("Archievenemt: achievement_stage_120_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_120_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_120_CLEAR");
 		}
 
 		//122스테이지 클리어 업적....
 		if (clearCount >= 122)
 		{
 			Debug.Log("Archievenemt: achievement_stage_122_clear");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_STAGE_122_CLEAR");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_STAGE_122_CLEAR");
 		}
 
 
@@ -233,49 +233,49 @@ public class SaveGame : MonoBehaviour
 		if (perfectCount >= 5)
 		{
 			Debug.Log("Archievenemt: achievement_acorn_collecter1");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_1");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_1");
 		}
 
 		if (perfectCount >= 10)
 		{
 			Debug.Log("Archievenemt: achievement_acorn_collecter2");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_2");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_2");
 		}
 
 		if (perfectCount >= 20)
 		{
 			Debug.Log("Archievenemt: achievement_acorn_collecter3");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_3");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_3");
 		}
 
 		if (perfectCount >= 30)
 		{
 			Debug.Log("Archievenemt: achievement_acorn_collecter4");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_4");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_4");
 		}
 
 		if (perfectCount >= 50)
 		{
 			Debug.Log("Archievenemt: achievement_acorn_collecter5");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_5");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_5");
 		}
 
 		if (perfectCount >= 70)
 		{
 			Debug.Log("Archievenemt: achievement_acorn_collecter6");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_6");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_6");
 		}
 
 		if (perfectCount >= 90)
 		{
 			Debug.Log("Archievenemt: achievement_acorn_collecter7");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_7");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_7");
 		}
 
 		if (perfectCount >= 110)
 		{
 			Debug.Log("Archievenemt: achievement_acorn_collecter8");
-			SocialAPI.SendAchiveComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_8");
+			SocialAPI.SendAchievementComplete("ACHIEVEMENT_ID_ACORN_COLLECTER_8");
 		}
 	}
 

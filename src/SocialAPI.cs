@@ -19,7 +19,7 @@ public static class SocialAPI
 		});
 	}
 
-	public static void ShowAhciveUI()
+	public static void ShowAchievementUI()
 	{
 		Social.ShowAchievementsUI();
 	}
@@ -37,7 +37,7 @@ public static class SocialAPI
 		}
 	}
 
-	public static void SendAchiveComplete(string achievementID)
+	public static void SendAchievementComplete(string achievementID)
 	{
 		if (bLogin)
 		{

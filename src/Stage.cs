@@ -408,7 +408,7 @@ public class Stage : ISingletonDestroy<Stage>
 		SaveGame.SetClear( clearStage, clearState );
 		SaveGame.SetScore( clearStage, tryCount );
 		SaveGame.SendLeaderBoard();
-		SaveGame.SendArchievement();
+		SaveGame.SendAchievement();
 	}
 	
 	public void EnableDontTouch( bool enable )

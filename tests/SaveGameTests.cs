@@ -50,11 +50,11 @@ public class SaveGameTests : GameTest
 	{
 		for (int i = 0; i < 10; i++)
 			SaveGame.SetClear(i, 2);
-		SaveGame.SendArchievement();
+		SaveGame.SendAchievement();
 		Assert.Empty(Social.reportedAchievements);
 
 		SocialAPI.LoginSocial();
-		SaveGame.SendArchievement();
+		SaveGame.SendAchievement();
 		SaveGame.SendLeaderBoard();
 		Assert.True(Social.reportedAchievements.ContainsKey("ACHIEVEMENT_ID_STAGE_10_CLEAR"));
 		Assert.False(Social.reportedAchievements.ContainsKey("ACHIEVEMENT_ID_STAGE_20_CLEAR"));
