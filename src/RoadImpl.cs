@@ -263,7 +263,7 @@ public class RoadImpl : Road {
             else {
                 //꺾인 길
                 float f2;
-                float __t = f;  //시간 비율
+                float timeRatio = f;  //시간 비율
                 // fSD is the share of the remapped time spent on a straight lead-in or lead-out
                 // around a curve. With 0.16, the curve part is rescaled by 1 - 0.16 = 0.84, or by
                 // 1 - 0.32 = 0.68 when straights sit on both ends.
@@ -276,9 +276,9 @@ public class RoadImpl : Road {
                 if((int)info.linkIn > 3 && (int)info.linkOut <= 3) {
                     //곡선 -> 직선 계산
 
-                    __t = helper.roadStraightCurve.Evaluate(__t);
+                    timeRatio = helper.roadStraightCurve.Evaluate(timeRatio);
 
-                    if(__t < fSD) {
+                    if(timeRatio < fSD) {
                         LinkType straightIn = info.linkIn;
                         LinkType straightOut = Actor.GetInverseDir(info.linkIn);
 
@@ -310,7 +310,7 @@ public class RoadImpl : Road {
                         }
 
                         Vector3 dOff = GetOffset(info.linkUp);
-                        f2 = __t;
+                        f2 = timeRatio;
 
                         Vector3 st = linkPos[(int)straightIn];
                         Vector3 et = linkPos[(int)straightOut];
@@ -329,7 +329,7 @@ public class RoadImpl : Road {
                     else {
                         // A remapped time of 0.58 gives f2 = (0.58 - 0.16) / 0.84 = 0.5 along the
                         // curve.
-                        f2 = __t - fSD;
+                        f2 = timeRatio - fSD;
                         f2 = f2 / (1f - fSD);
 
                         GetInterpolatedTransformCurve(actor, info, linkIn, linkOut, linkUp, f2, up, out v, out q);
@@ -337,10 +337,10 @@ public class RoadImpl : Road {
                 }
                 else if((int)info.linkOut > 3 && (int)info.linkIn <= 3) {
                     //직선 -> 곡선 계산
-                    __t = helper.roadCurveStraight.Evaluate(__t);
+                    timeRatio = helper.roadCurveStraight.Evaluate(timeRatio);
 
                     // The straight lead-out takes the last 16% of remapped time.
-                    if(__t > 1 - fSD) {
+                    if(timeRatio > 1 - fSD) {
                         LinkType straightIn = Actor.GetInverseDir(info.linkOut);
                         LinkType straightOut = info.linkOut;
 
@@ -372,7 +372,7 @@ public class RoadImpl : Road {
                         }
 
                         Vector3 dOff = GetOffset(up);
-                        f2 = __t;
+                        f2 = timeRatio;
 
                         Vector3 st = linkPos[(int)straightIn];
                         Vector3 et = linkPos[(int)straightOut];
@@ -384,22 +384,22 @@ public class RoadImpl : Road {
 
                         st = et + (v2 * m);
 
-                        // This lerps with the full __t rather than the last-16% share, so the
+                        // This lerps with the full timeRatio rather than the last-16% share, so the
                         // lead-out begins near the exit point.
-                        v = Vector3.Lerp(st, et, __t);
+                        v = Vector3.Lerp(st, et, timeRatio);
                         v += dOff;
                     }
                     else {
-                        // The curve part spans [0, 0.84]; a __t of 0.42 gives f2 = 0.5.
-                        f2 = __t / (1f - fSD);
+                        // The curve part spans [0, 0.84]; a timeRatio of 0.42 gives f2 = 0.5.
+                        f2 = timeRatio / (1f - fSD);
                         GetInterpolatedTransformCurve(actor, info, linkIn, linkOut, linkUp, f2, up, out v, out q);
                     }
                 }
                 else if((int)info.linkIn > 3 && (int)info.linkOut > 3) {
                     //곡선 -> 곡선 계산
-                    __t = helper.roadStraightCurveStraight.Evaluate(__t);
+                    timeRatio = helper.roadStraightCurveStraight.Evaluate(timeRatio);
 
-                    if(__t < fSD) {
+                    if(timeRatio < fSD) {
                         LinkType straightIn = info.linkIn;
                         LinkType straightOut = Actor.GetInverseDir(info.linkIn);
 
@@ -431,13 +431,13 @@ public class RoadImpl : Road {
                         }
 
                         Vector3 dOff = GetOffset(info.linkUp);
-                        f2 = __t;
+                        f2 = timeRatio;
                         v = Vector3.Lerp(linkPos[(int)straightIn], linkPos[(int)straightOut], f2);
                         v += dOff;
                     }
-                    else if(__t > fSD && __t < 1 - fSD) {
-                        f2 = __t - fSD;
-                        // With both straights, the curve spans [0.16, 0.84]; a __t of 0.5 gives f2
+                    else if(timeRatio > fSD && timeRatio < 1 - fSD) {
+                        f2 = timeRatio - fSD;
+                        // With both straights, the curve spans [0.16, 0.84]; a timeRatio of 0.5 gives f2
                         // = 0.34 / 0.68 = 0.5.
                         f2 = f2 / (1f - (fSD * 2));
 
@@ -475,7 +475,7 @@ public class RoadImpl : Road {
                         }
 
                         Vector3 dOff = GetOffset(up);
-                        f2 = __t;
+                        f2 = timeRatio;
                         v = Vector3.Lerp(linkPos[(int)straightIn], linkPos[(int)straightOut], f2);
                         v += dOff;
                     }
@@ -508,9 +508,9 @@ public class RoadImpl : Road {
 
 
         Vector3 vOffset = Vector3.zero;
-        float b1 = 0;
-        float b2 = 90;
-        GetCurveInterpolateInfo(li.linkIn, li.linkOut, out b1, out b2, out vOffset);
+        float startAngle;
+        float endAngle;
+        GetCurveInterpolateInfo(li.linkIn, li.linkOut, out startAngle, out endAngle, out vOffset);
 
         // vOffset moves the pivot of the Slerp away from the centre; it is added to both ends and
         // removed after interpolation, so only the arc shape changes.
@@ -519,14 +519,14 @@ public class RoadImpl : Road {
 
         st += vOffset;
         et += vOffset;
-        float bz = Mathf.Lerp(b1, b2, f);
+        float bz = Mathf.Lerp(startAngle, endAngle, f);
 
-        LinkType up2 = actor.GetPrevUp();
-        LinkType out2 = GetCounterLinkUp(linkIn, linkOut, up2);
+        LinkType entryUp = actor.GetPrevUp();
+        LinkType exitUp = GetCounterLinkUp(linkIn, linkOut, entryUp);
 
-        Vector3 off = GetOffset(linkIn, up2);
-        Vector3 off2 = GetOffset(linkOut, out2);
-        v = Vector3.Slerp(st + off, et + off2, f);
+        Vector3 entryOffset = GetOffset(linkIn, entryUp);
+        Vector3 exitOffset = GetOffset(linkOut, exitUp);
+        v = Vector3.Slerp(st + entryOffset, et + exitOffset, f);
         v += board.GetCenterPos(GetX(), GetY()) - vOffset;
         q = Quaternion.Euler(0, 0, bz);
 
