@@ -271,9 +271,9 @@ public class RoadImpl : Road {
 
                 RoadHelper helper = Stage.Instance.roadHelper;
 
-                // This relies on enum values 0..3 being the four sides and values above 3 being
-                // the diagonals; reordering LinkType breaks this test and the linkPos indexing.
-                if((int)info.linkIn > 3 && (int)info.linkOut <= 3) {
+                // This relies on the four sides, up to BOTTOM, coming before the diagonals in
+                // LinkType; reordering LinkType breaks this test and the linkPos indexing.
+                if(info.linkIn > LinkType.BOTTOM && info.linkOut <= LinkType.BOTTOM) {
                     //곡선 -> 직선 계산
 
                     timeRatio = helper.roadStraightCurve.Evaluate(timeRatio);
@@ -335,7 +335,7 @@ public class RoadImpl : Road {
                         GetInterpolatedTransformCurve(actor, info, linkIn, linkOut, linkUp, f2, up, out v, out q);
                     }
                 }
-                else if((int)info.linkOut > 3 && (int)info.linkIn <= 3) {
+                else if(info.linkOut > LinkType.BOTTOM && info.linkIn <= LinkType.BOTTOM) {
                     //직선 -> 곡선 계산
                     timeRatio = helper.roadCurveStraight.Evaluate(timeRatio);
 
@@ -395,7 +395,7 @@ public class RoadImpl : Road {
                         GetInterpolatedTransformCurve(actor, info, linkIn, linkOut, linkUp, f2, up, out v, out q);
                     }
                 }
-                else if((int)info.linkIn > 3 && (int)info.linkOut > 3) {
+                else if(info.linkIn > LinkType.BOTTOM && info.linkOut > LinkType.BOTTOM) {
                     //곡선 -> 곡선 계산
                     timeRatio = helper.roadStraightCurveStraight.Evaluate(timeRatio);
 
