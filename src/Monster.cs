@@ -395,39 +395,39 @@ public class Monster : Actor
         int testNextRoadX = nextRoadX;
         int testNextRoadY = nextRoadY;
 
-        bool isChangBoard = false;
+        bool isChangeBoard = false;
 
         if (nextRoadX < 0) 
         {
             destBoardX--;
             testNextRoadX = board.width - 1;
-            isChangBoard = true;
+            isChangeBoard = true;
         } 
 
         if (nextRoadX == board.width) 
         {
             destBoardX++;
             testNextRoadX = 0;
-            isChangBoard = true;
+            isChangeBoard = true;
         } 
 
         if (nextRoadY < 0) 
         {
             destBoardY++;
             testNextRoadY = board.height - 1;
-            isChangBoard = true;
+            isChangeBoard = true;
         } 
 
         if (nextRoadY == board.height)
         {
             destBoardY--;
             testNextRoadY = 0;
-            isChangBoard = true;
+            isChangeBoard = true;
         }
 
         Road destRoad = null;
 
-        if (isChangBoard) 
+        if (isChangeBoard) 
         { 
             Board nextBoard = Stage.Instance.GetBoard(destBoardX, destBoardY);
             // Assumes a board exists at the destination coordinates.
