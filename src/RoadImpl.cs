@@ -384,8 +384,8 @@ public class RoadImpl : Road {
 
                         st = et + (v2 * m);
 
-                        // This lerps with the full timeRatio rather than the last-16% share, so the
-                        // lead-out begins near the exit point.
+                        // This lerps with the full timeRatio rather than the last-16% share, so
+                        // the lead-out begins near the exit point.
                         v = Vector3.Lerp(st, et, timeRatio);
                         v += dOff;
                     }
@@ -437,8 +437,8 @@ public class RoadImpl : Road {
                     }
                     else if(timeRatio > fSD && timeRatio < 1 - fSD) {
                         f2 = timeRatio - fSD;
-                        // With both straights, the curve spans [0.16, 0.84]; a timeRatio of 0.5 gives f2
-                        // = 0.34 / 0.68 = 0.5.
+                        // With both straights, the curve spans [0.16, 0.84]; a timeRatio of 0.5
+                        // gives f2 = 0.34 / 0.68 = 0.5.
                         f2 = f2 / (1f - (fSD * 2));
 
                         GetInterpolatedTransformCurve(actor, info, linkIn, linkOut, linkUp, f2, up, out v, out q);
@@ -507,7 +507,7 @@ public class RoadImpl : Road {
 
 
 
-        Vector3 vOffset = Vector3.zero;
+        Vector3 vOffset;
         float startAngle;
         float endAngle;
         GetCurveInterpolateInfo(li.linkIn, li.linkOut, out startAngle, out endAngle, out vOffset);
