@@ -1,9 +1,9 @@
 using UnityEngine;
 using Xunit;
 
-// The demo stage: a loop over rows 4 and 5 of two boards, the runner
-// starting at (12,4) of board 0 heading right on the loop's inner side. On the outer side wait
-// the wall at (2,4) and the fork at (3,4) of board 1 and the trap at (14,5) of board 0.
+// The demo stage: a loop over rows 4 and 5 of two boards, the runner starting at (12,4) of board 0
+// heading right on the loop's inner side. On the outer side wait the wall at (2,4) and the fork
+// at (3,4) of board 1 and the trap at (14,5) of board 0.
 public class StageTests : GameTest
 {
 	[Fact]
