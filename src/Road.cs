@@ -42,8 +42,7 @@ public class Road : Block {
 	public RoadType roadType = RoadType.line;
 
 	/// <summary>
-	/// The enum order matters: linkPos is indexed by these values, and the value 0 (LEFT) is tested
-	/// directly in GetCurveUp.
+	/// The enum order matters: linkPos is indexed by these values.
 	/// </summary>
 	public enum LinkType { LEFT=0, RIGHT, TOP, BOTTOM, LEFTTOP, RIGHTTOP, LEFTBOTTOM, RIGHTBOTTOM };
 	/// <summary>
@@ -417,8 +416,7 @@ public class Road : Block {
 
 	/// <summary>
 	/// Returns the actor's new up side after it turns from heading dir to leaving through
-	/// actor.linkOut. When no case matches, up is returned unchanged. The "up == 0" tests compare
-	/// against LEFT, the enum value 0.
+	/// actor.linkOut. When no case matches, up is returned unchanged.
 	/// </summary>
 	protected Road.LinkType GetCurveUp(Road.LinkType dir, Road.LinkType up, Actor actor)
 	{
@@ -454,7 +452,7 @@ public class Road : Block {
 					ret = LinkType.BOTTOM;
 				}
 			}
-			else if(up == 0)
+			else if(up == LinkType.LEFT)
 			{
 				ret =  LinkType.TOP;
 			}else
@@ -486,7 +484,7 @@ public class Road : Block {
 					ret = LinkType.BOTTOM;
 				}
 			}
-			else if(up == 0)
+			else if(up == LinkType.LEFT)
 				ret =  LinkType.BOTTOM;
 			else
 				ret =  LinkType.TOP;
@@ -567,7 +565,7 @@ public class Road : Block {
 			}
 			else if(dir == LinkType.TOP)
 			{
-				if(up == 0)
+				if(up == LinkType.LEFT)
 				{
 					ret = LinkType.LEFTBOTTOM;
 				} else {
@@ -600,7 +598,7 @@ public class Road : Block {
 			}
 			else if(dir == LinkType.BOTTOM)
 			{
-				if(up == 0)
+				if(up == LinkType.LEFT)
 				{
 					ret = LinkType.LEFTTOP;
 				} else {
@@ -633,7 +631,7 @@ public class Road : Block {
 			}
 			else if(dir == LinkType.TOP)
 			{
-				if(up == 0)
+				if(up == LinkType.LEFT)
 				{
 					ret = LinkType.LEFTTOP;
 				} else {
@@ -666,7 +664,7 @@ public class Road : Block {
 			}
 			else if(dir == LinkType.BOTTOM)
 			{
-				if(up == 0)
+				if(up == LinkType.LEFT)
 				{
 					ret = LinkType.LEFTBOTTOM;
 				} else {
