@@ -115,17 +115,16 @@ public class Road : Block {
 		x = _x;
 		y = _y;
 
-		// The eight edge and corner points are stored in LinkType order. Index 0 is LEFT and index
-		// 7 is RIGHTBOTTOM, each half a roadSize from the tile centre. With roadSize 100, RIGHTTOP
-		// sits at centre + (50, 50).
-		linkPos[0] = board.GetCenterPos(x,y)+new Vector3(-board.roadSize*0.5f,0,0);
-		linkPos[1] = board.GetCenterPos(x,y)+new Vector3(board.roadSize*0.5f,0,0);
-		linkPos[2] = board.GetCenterPos(x,y)+new Vector3(0,board.roadSize*0.5f,0);
-		linkPos[3] = board.GetCenterPos(x,y)+new Vector3(0,-board.roadSize*0.5f,0);
-		linkPos[4] = board.GetCenterPos(x,y)+new Vector3(-board.roadSize*0.5f,board.roadSize*0.5f,0);
-		linkPos[5] = board.GetCenterPos(x,y)+new Vector3(board.roadSize*0.5f,board.roadSize*0.5f,0);
-		linkPos[6] = board.GetCenterPos(x,y)+new Vector3(-board.roadSize*0.5f,-board.roadSize*0.5f,0);
-		linkPos[7] = board.GetCenterPos(x,y)+new Vector3(board.roadSize*0.5f,-board.roadSize*0.5f,0);
+		// The eight edge and corner points are stored by LinkType, each half a roadSize from the
+		// tile centre. With roadSize 100, RIGHTTOP sits at centre + (50, 50).
+		linkPos[(int)LinkType.LEFT] = board.GetCenterPos(x,y)+new Vector3(-board.roadSize*0.5f,0,0);
+		linkPos[(int)LinkType.RIGHT] = board.GetCenterPos(x,y)+new Vector3(board.roadSize*0.5f,0,0);
+		linkPos[(int)LinkType.TOP] = board.GetCenterPos(x,y)+new Vector3(0,board.roadSize*0.5f,0);
+		linkPos[(int)LinkType.BOTTOM] = board.GetCenterPos(x,y)+new Vector3(0,-board.roadSize*0.5f,0);
+		linkPos[(int)LinkType.LEFTTOP] = board.GetCenterPos(x,y)+new Vector3(-board.roadSize*0.5f,board.roadSize*0.5f,0);
+		linkPos[(int)LinkType.RIGHTTOP] = board.GetCenterPos(x,y)+new Vector3(board.roadSize*0.5f,board.roadSize*0.5f,0);
+		linkPos[(int)LinkType.LEFTBOTTOM] = board.GetCenterPos(x,y)+new Vector3(-board.roadSize*0.5f,-board.roadSize*0.5f,0);
+		linkPos[(int)LinkType.RIGHTBOTTOM] = board.GetCenterPos(x,y)+new Vector3(board.roadSize*0.5f,-board.roadSize*0.5f,0);
 	}
 	
 	/// <summary>
