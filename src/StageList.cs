@@ -61,17 +61,17 @@ public class StageList : MonoBehaviour
 				// it is shown as Current.
 				index = i + 1;
 			}
-			StageClearType stgClarType = StageClearType.Disable;
+			StageClearType stgClearType = StageClearType.Disable;
 			switch (clear)
 			{
 			case 0:
-				stgClarType = StageClearType.Disable;
+				stgClearType = StageClearType.Disable;
 				break;
 			case 1:
-				stgClarType = StageClearType.Clear;
+				stgClearType = StageClearType.Clear;
 				break;
 			case 2:
-				stgClarType = StageClearType.Perfect;
+				stgClearType = StageClearType.Perfect;
 				break;
 			}
 
@@ -80,13 +80,13 @@ public class StageList : MonoBehaviour
 			// index past it.
 			if (index == i && clear == 0)
 			{
-				stgClarType = StageClearType.Current;
+				stgClearType = StageClearType.Current;
 			}
 			if (SaveGame.GetCurrentStage() == i)
 			{
 				deco = (GameObject)Instantiate(currStageDeco);
 			}
-			stageMenuItem.InitItem(i, stgClarType, deco, dragCamera);
+			stageMenuItem.InitItem(i, stgClearType, deco, dragCamera);
 
 			stageMenuItem.parentObject = gameObject;
 			stageMenuItem.mainMenu = mainMenuObject;
