@@ -1626,10 +1626,10 @@ public class Board : MonoBehaviour
 		for (int i = 0; i < liftInfo.Length; i++)
 		{
 			LiftInfo li = liftInfo[i];
-			Lift c = CreateLift(li, i);
-			if (c != null)
+			Lift l = CreateLift(li, i);
+			if (l != null)
 			{
-				lstLift.Add(c);
+				lstLift.Add(l);
 			}
 		}
 	}
@@ -1661,11 +1661,11 @@ public class Board : MonoBehaviour
 		{
 			for (int i = 0; i < warpInfo.Length; i++)
 			{
-				WarpInfo li = warpInfo[i];
-				Warp c = CreateWarp(li, i);
-				if (c != null)
+				WarpInfo wi = warpInfo[i];
+				Warp w = CreateWarp(wi, i);
+				if (w != null)
 				{
-					lstWarp.Add(c);
+					lstWarp.Add(w);
 				}
 			}
 		}
