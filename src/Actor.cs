@@ -183,7 +183,6 @@ public class Actor : MonoBehaviour {
         int loop = 1;
         float lastStep = 0.0f;
        
-        step = totalTime * 0.02f;
         float diff = deltaTime / step;
         // For example, a delta of 0.05 with a step of 0.02 gives 2 full steps plus a final 0.01
         // step. A delta of 0.04 gives 2 full steps plus a last step of zero.

@@ -477,9 +477,7 @@ public class Board : MonoBehaviour
 	{
 		if (x < 0 || y < 0) return null;
 
-		Road r = null;
-		r = overRoads[x, y];
-		return r;
+		return overRoads[x, y];
 	}
 
 	// get entity
@@ -1747,12 +1745,11 @@ public class Board : MonoBehaviour
 		}
 
 
-		Road nextRoad = null;
 		// The road layer is tried first; the over-pass layer is used only when no road here links
 		// back. Finding a matching link ends the search, so a road whose lift state differs
 		// returns null without checking the over-pass. The cell arrays are indexed without a
 		// bounds check, so a link pointing off the 17 by 10 grid throws.
-		nextRoad = roads[tx, ty];
+		Road nextRoad = roads[tx, ty];
 		if (nextRoad != null)
 		{
 			foreach (Road.LinkInfo li in nextRoad.linkInfo)
@@ -1833,8 +1830,7 @@ public class Board : MonoBehaviour
 		}
 
 
-		Road nextRoad = null;
-		nextRoad = roads[tx, ty];
+		Road nextRoad = roads[tx, ty];
 		if (nextRoad != null)
 		{
 			foreach (Road.LinkInfo li in nextRoad.linkInfo)
@@ -2459,8 +2455,7 @@ public class Board : MonoBehaviour
 			List<Switch.RoadInfo> rilist = s.GetRoadInfo();
 			for (int j = 0; j < rilist.Count; j++)
 			{
-				Switch.RoadInfo ri = new Switch.RoadInfo();
-				ri = rilist[j];
+				Switch.RoadInfo ri = rilist[j];
 				lstBackupRoadInfo.Add(ri);
 			}
 		}

@@ -385,10 +385,8 @@ public class Lift : MonoBehaviour {
         if (blockIsEndPos) {
             Board.LiftInfo inf = board.liftInfo[this.liftIinfoIndex];
 
-            int dx = 0;
-            int dy = 0;
-            dx = inf.moveX;
-            dy = inf.moveY;
+            int dx = inf.moveX;
+            int dy = inf.moveY;
 
             for (int y = inf.y; y < inf.y+inf.height; ++y) {
                 for (int x = inf.x; x < inf.x+inf.width; ++x) {
