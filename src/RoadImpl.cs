@@ -76,9 +76,9 @@ public class RoadImpl : Road {
                     v += dOff;
                 }
                 else if(f < 0.5f) {
-                    Vector3 vOffset = Vector3.zero;
-                    float bSt = 0;
-                    float bEt = 90;
+                    Vector3 vOffset;
+                    float bSt;
+                    float bEt;
                     GetCurveInterpolateInfo(linkIn, linkOut, out bSt, out bEt, out vOffset);
                     Vector3 st = GetOffset(info.linkUp);
                     Vector3 et = GetOffset(Actor.GetInverseDir(info.linkIn));
@@ -164,9 +164,9 @@ public class RoadImpl : Road {
                     v += dOff;
                 }
                 else if(f < 0.7f) {
-                    Vector3 vOffset = Vector3.zero;
-                    float bSt = 0;
-                    float bEt = 90;
+                    Vector3 vOffset;
+                    float bSt;
+                    float bEt;
                     GetCurveInterpolateInfo(linkIn, linkOut, out bSt, out bEt, out vOffset);
                     Vector3 st = GetOffset(Actor.GetInverseDir(info.linkUp));
                     Vector3 et = GetOffset(Actor.GetInverseDir(info.linkIn));
