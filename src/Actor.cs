@@ -243,17 +243,17 @@ public class Actor : MonoBehaviour {
                     if (nextRoad.GetRoadType() == Road.RoadType.exit)
                     {
                         Debug.Log( "exit!!!!!!!!" );
-                        ActorDie(null);
+                        LeaveRoad(null);
                         break;
                     }
                     else
                     {
-                        // ActorDie is handed the next road here to move the actor onto it. A null
-                        // argument ends the actor.
-                        ActorDie(nextRoad);
+                        // LeaveRoad is handed the next road here to move the actor onto it. A null
+                        // argument means the road ends there.
+                        LeaveRoad(nextRoad);
                         if (board.CheckLift(nextRoad, this) == false)
                         {
-                            ActorDie(null);
+                            LeaveRoad(null);
                             break;
                         }
                         else
@@ -273,7 +273,7 @@ public class Actor : MonoBehaviour {
                     }
                     else
                     {
-                        ActorDie(null);
+                        LeaveRoad(null);
                         break;
                     }
                 }
@@ -285,24 +285,24 @@ public class Actor : MonoBehaviour {
                         if (nextRoad.GetRoadType() == Road.RoadType.exit)
                         {
                             Debug.Log( "exit!!!!!!!!" );
-                            ActorDie(null);
+                            LeaveRoad(null);
                             break;
                         }
                         else
                         {
                             lift.UpdateBlockPos();
-                            ActorDie(nextRoad);
+                            LeaveRoad(nextRoad);
                         }
                     }
                     else
                     {
-                        ActorDie(null);
+                        LeaveRoad(null);
                         break;
                     }
                 }
                 else                    // 다음 길 없다
                 {
-                    ActorDie(null);
+                    LeaveRoad(null);
                     break;
                 }
                 // After any tile change the loop stops, so a single frame never crosses two tiles.
@@ -900,7 +900,7 @@ public class Actor : MonoBehaviour {
         return -1;
     }
 
-    protected virtual void ActorDie(Road _road)
+    protected virtual void LeaveRoad(Road _road)
     {
     }
 }

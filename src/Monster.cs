@@ -288,7 +288,7 @@ public class Monster : Actor
     /// Called when the monster runs off its road. It turns back on null, on a wall, or onto an exit
     /// or warp; otherwise it moves to the next road.
     /// </summary>
-    protected override void ActorDie(Road _road)
+    protected override void LeaveRoad(Road _road)
     {
         bool isMonsterUp = false;
 

@@ -173,7 +173,7 @@ public class Player : Actor {
         CheckExit();
     }
 
-    protected override void ActorDie(Road _road)
+    protected override void LeaveRoad(Road _road)
     {
         if (_road != null)
         {
