@@ -290,11 +290,11 @@ public class Monster : Actor
     /// </summary>
     protected override void LeaveRoad(Road _road)
     {
-        bool isMonsterUp = false;
+        bool isTurnBack = false;
 
         if (_road == null) 
         {
-            isMonsterUp = true;
+            isTurnBack = true;
         }
         else
         {	
@@ -307,7 +307,7 @@ public class Monster : Actor
 
             if (_road.CheckWall(roadCounterLink, aRoadCounterLink, roadCounterUp )) 
             {
-                isMonsterUp = true;
+                isTurnBack = true;
             }
             else
             {
@@ -315,7 +315,7 @@ public class Monster : Actor
                 {
                     if (overRoad.roadType == Road.RoadType.exit || overRoad.roadType == Road.RoadType.warp)
                     {
-                        isMonsterUp = true;
+                        isTurnBack = true;
                     }
                     else
                     {
@@ -329,7 +329,7 @@ public class Monster : Actor
             }
         }
 
-        if (isMonsterUp) 
+        if (isTurnBack) 
         {
             Road.LinkType temp = linkIn;
             linkIn = linkOut;
