@@ -2521,9 +2521,9 @@ public class Board : MonoBehaviour
 		{
 			BackupSwitchInfo bi = lstBackupSwitchInfo[i];
 			bi.s.SetCurrLinkType(bi.linkType);
-			Vector3 pos = bi.s.transform.localScale;
-			pos.x = bi.scale;
-			bi.s.transform.localScale = pos;
+			Vector3 scale = bi.s.transform.localScale;
+			scale.x = bi.scale;
+			bi.s.transform.localScale = scale;
 			Debug.Log(bi.linkType);
 			Debug.Log(bi.scale);
 		}
