@@ -248,7 +248,7 @@ public class Monster : Actor
         {
             currTurnTime += ISingleton<TimeManager>.Instance.deltaTime;
 
-            bool playerUp = true;
+            bool canFlip = true;
 
             // When the random interval ends, the monster reverses unless the player stands on its
             // road on the active board, so it does not turn straight into the player.
@@ -260,11 +260,11 @@ public class Monster : Actor
 
                     if (player.GetRoadX() == GetRoadX() && player.GetRoadY() == GetRoadY())
                     {
-                        playerUp = false;
+                        canFlip = false;
                     }
                 }
                     
-                if ( playerUp )
+                if ( canFlip )
                 {
                     inputInverse = true;
                 }
