@@ -125,8 +125,6 @@ public class Stage : ISingletonDestroy<Stage>
 		// If several start boards are added, the last one sets the speed.
 		if (_board.isStart)
 			playerSpeed = _board.speed;
-
-		int	currentStage = SaveGame.GetCurrentStage();
 		
 		return true;
 	}
@@ -387,7 +385,7 @@ public class Stage : ISingletonDestroy<Stage>
 		int	stageNumber = SaveGame.GetCurrentStage();
 		if( popupType == UIPopup.PopupType.Perfect )
 		{
-			// With STAGE_COUNT 30, stages 29 and above count as the last stage.
+			// With STAGE_COUNT 122, stage index 121 and above count as the last stage.
 			if( ( GlobalDefine.STAGE_COUNT - 1 <= stageNumber ) )
 				popupType = UIPopup.PopupType.Ending;
 		}
