@@ -43,7 +43,7 @@ public class StageMenuItem : MonoBehaviour
             stageLine0.gameObject.SetActive(false);
             // The connecting line is hidden only for the first stage, since no stage comes before
             // it.
-            stageLine.gameObject.SetActive((_stageNum == 0 == false));
+            stageLine.gameObject.SetActive(_stageNum != 0);
         }   
 
         switch (stageClearType)
