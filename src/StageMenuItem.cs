@@ -86,8 +86,8 @@ public class StageMenuItem : MonoBehaviour
                 uiButton.hoverSprite = "stage_ring01";
                 uiButton.disabledSprite = "stage_ring01";
 
-                UIButton[] buttons1 = background.GetComponents<UIButton>();
-                foreach (UIButton button in buttons1)
+                UIButton[] backgroundButtons = background.GetComponents<UIButton>();
+                foreach (UIButton button in backgroundButtons)
                 {
                     // Only the first button whose tween target is named "stageNum" gets the gold
                     // label colour.
@@ -158,11 +158,11 @@ public class StageMenuItem : MonoBehaviour
                 goInstance.transform.localScale = Vector3.one;
                 goInstance.transform.localPosition = Vector3.zero;
 
-                Popup component = goInstance.GetComponent<Popup>();
+                Popup popup = goInstance.GetComponent<Popup>();
 
-                if (component == null)
+                if (popup == null)
                 {
-                    component = goInstance.AddComponent<Popup>();
+                    popup = goInstance.AddComponent<Popup>();
                 }
 
                 goInstance.SetActive(true);
@@ -175,16 +175,16 @@ public class StageMenuItem : MonoBehaviour
                 // The popup gets the menu's layer so the same UI camera renders it.
                 GlobalDefine.SetLayerRecursively(goInstance, parentObject.layer);    
 
-                component.closeEvent = getLife.Disable;
+                popup.closeEvent = getLife.Disable;
 
                 // Linking the stage list popup as parent makes closing go back to the stage list.
                 Popup parentPopup = mainMenu.stageListRoot.GetComponent<Popup>();
 
-                component.parentPopup = parentPopup;
+                popup.parentPopup = parentPopup;
 
                 if (Singleton.GetPopupManager())
                 {
-                    Singleton.GetPopupManager().popup = component;
+                    Singleton.GetPopupManager().popup = popup;
                 }
 
                 getLifeInstance = goInstance;
