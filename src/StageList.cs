@@ -43,13 +43,13 @@ public class StageList : MonoBehaviour
 		int index = 0;
 		for (int i = 0; i < GlobalDefine.STAGE_COUNT; ++i)
 		{
-			int index1 = i % 4;
-			int index2 = i / 4;
+			int row = i % 4;
+			int column = i / 4;
 
-			GameObject instance = (GameObject)Instantiate(stages[index1]);
+			GameObject instance = (GameObject)Instantiate(stages[row]);
 
 			instance.transform.parent = transform;
-			instance.transform.localPosition = new Vector3(index2 * unitPos, 0.0f, 0.0f);
+			instance.transform.localPosition = new Vector3(column * unitPos, 0.0f, 0.0f);
 			instance.transform.localScale = Vector3.one;
 
 			StageMenuItem stageMenuItem = instance.GetComponent<StageMenuItem>();
@@ -134,11 +134,11 @@ public class StageList : MonoBehaviour
 		float unitPos = 516.0f;
 		for (int i = 0; i < GlobalDefine.STAGE_COUNT; ++i)
 		{
-			int index2 = i / 4;
+			int column = i / 4;
 
 			GameObject gameObject = lstStage[i].gameObject;
 
-			gameObject.transform.localPosition = new Vector3(index2 * unitPos, 0.0f, 0.0f);
+			gameObject.transform.localPosition = new Vector3(column * unitPos, 0.0f, 0.0f);
 			gameObject.transform.localScale = Vector3.one;
 		}
 
