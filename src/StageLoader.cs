@@ -14,10 +14,6 @@ public class StageLoader
     {       
         currentLoadStage = stageIndex;
 
-        // The stage number is one-based here while stageIndex is zero-based, so index 0 gives
-        // stage 1.
-        string stageName = string.Format(GlobalDefine.STAGE_NAME_FORMAT, (stageIndex + 1));
-
         SaveGame.SetCurrentStage(stageIndex);
         Camera.main.backgroundColor = new Color(3f / 255f, 18f / 255f, 50f / 255f);
 
@@ -37,7 +33,8 @@ public class StageLoader
     public static void LoadStage2()
     {
         // currentLoadStage is static, so a second LoadStage before the tutorial closes replaces
-        // the stage to load.
+        // the stage to load. The stage number is one-based while currentLoadStage is zero-based,
+        // so index 0 gives stage 1.
         string stageName = string.Format(GlobalDefine.STAGE_NAME_FORMAT, (currentLoadStage + 1));
 
         GameObject go = (GameObject)Resources.Load("Prefabs/MainMenu/Loading");
