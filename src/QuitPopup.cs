@@ -9,7 +9,7 @@ public class QuitPopup : MonoBehaviour
 	void OnEnable()
 	{
 		Popup popup = gameObject.GetComponent<Popup>();
-		popup.closeEvent = new Popup.CloseEvent(OnNo);
+		popup.closeEvent = OnNo;
 		if (Singleton.GetPopupManager())
 		{
 			Singleton.GetPopupManager().popup = popup;
