@@ -139,9 +139,9 @@ public class Switch : Block
 	public void Reset()
 	{
 		foreach(RoadInfo roadInfo in lstRoadInfo) {
-			GameObject road = (GameObject)Resources.Load(roadInfo.prefabName);
+			GameObject prefab = (GameObject)Resources.Load(roadInfo.prefabName);
 			
-			board.AddRoad(roadInfo.x, roadInfo.y, road, roadInfo.blockIndex, roadInfo.color0, roadInfo.color1, roadInfo.layer0, roadInfo.layer1, false);
+			board.AddRoad(roadInfo.x, roadInfo.y, prefab, roadInfo.blockIndex, roadInfo.color0, roadInfo.color1, roadInfo.layer0, roadInfo.layer1, false);
 		}
 
 		transform.localScale = this.startScale;
